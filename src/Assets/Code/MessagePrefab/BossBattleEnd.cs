@@ -1,0 +1,52 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BossBattleEnd : MonoBehaviour
+{
+    public Image bossImage;
+    public Image playerImage;
+    public Animator anim;
+
+    public Text[] convText;
+
+    void OnEnable()
+    {
+        if (DataClass.Instance == null)
+        {
+            return;
+        }
+        UpdatePage();
+  
+    }
+
+    void UpdatePage()
+    {
+        GameData gd = DataClass.Instance.gameData;
+        bossImage.sprite = MobOriginalData.dict[(string)gd.lastBattleMobId].mobSprite;
+        playerImage.sprite = DataClass.Instance.userData.charData[0].GetOriginal().fullBodySprite;
+        playerImage.SetNativeSize();
+
+        int convId = Random.Range(1, 6);
+        convText[0].text = Localization.Get("boss-end" + convId + "-1");
+        convText[1].text = Localization.Get("boss-end" + convId + "-2");
+        convText[2].text = Localization.Get("boss-end" + convId + "-3");
+
+        UpdateTitleText();
+    }
+
+    void UpdateTitleText()
+    {
+        GameRecord gameRecord = DataClass.Instance.userData.gameRecord;
+        GameData gd = DataClass.Instance.gameData;
+        TowerData td = DataClass.Instance.userData.GetTowerDataPlayerPos();
+    }
+
+    public void ButtonActNext()
+    {
+        if (anim.GetCurrentAnimatorStateInfo(0).IsName("p3"))
+        {
+            GameControl.Instance.fsm.SendEvent("NEXT");
+        }
+        anim.SetTrigger("nextTrigger");
+    }
+}

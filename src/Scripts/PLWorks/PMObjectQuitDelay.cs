@@ -1,0 +1,55 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace HutongGames.PlayMaker.Actions
+{
+	[ActionCategory(ActionCategory.StateMachine)]
+	[Tooltip("Delays a State from finishing by the specified time. NOTE: Other actions continue, but FINISHED can't happen before Time.")]
+	public class PMObjectQuitDelay : FsmStateAction
+	{
+		[RequiredField]
+		public FsmFloat time;
+		public bool realTime;
+		private float startTime;
+		private float timer;
+		public FsmString[] keys;
+
+		public override void Reset()
+		{
+			time = (FsmFloat)1f;
+			realTime = false;
+			keys = new FsmString[1];
+		}
+
+		public override void OnEnter()
+		{
+			if((double)time.Value <= 0.0)
+			{
+				quit();
+				Finish();
+			}else{
+				startTime = FsmTime.RealtimeSinceStartup;
+				timer = 0.0f;
+			}
+		}
+
+		public override void OnUpdate()
+		{
+			if(realTime)
+				timer = FsmTime.RealtimeSinceStartup - startTime;
+			else
+				timer += Time.deltaTime;
+			if((double)timer < (double)time.Value)
+				return;
+			Finish();
+			quit();
+		}
+
+		private void quit()
+		{
+			for (int i = 0; i < keys.Length; i++) {
+				GameObjectProvider.Instance.QuitObject(keys[i].ToString());	
+			}
+		}
+	}
+}
