@@ -36,7 +36,7 @@ public class TileSlot : MonoBehaviour {
         switch (tileData.tileType) {
             case FloorTileType.Mob:
                 if (tileInfoSprite != null) {
-                    if (MobOriginalData.dict[tileData.mobID].gradeType == MobGrade.Normal) {
+                    if (MobOriginalData.dict[tileData.mobID].gradeType == MobGradeType.Punk) {
                         tileInfoSprite.sprite = GameObjectProvider.Instance.GetSprite("bi-mark-monster");
                     } else {
                         tileInfoSprite.sprite = GameObjectProvider.Instance.GetSprite("bi-mark-monsterCardre");

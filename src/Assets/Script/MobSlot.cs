@@ -119,7 +119,7 @@ public class MobSlot : MonoBehaviour
 			mobNameText.text = Localization.Get(mobData.fullName);
 		}
 		
-		skillOD = mobData.stat.skill == SkillType.nothing ? null
+		skillOD = mobData.stat.skill == SkillType.None ? null
 			: SkillOriginalData.dict [mobData.stat.skill];
 
 		switch (mobData.gradeType) {
@@ -176,7 +176,7 @@ public class MobSlot : MonoBehaviour
 		}
 	}
 	
-	public void GetDamage(int damage, int damageType, PartySlot slot){
+	public void GetDamage(int damage = 0, int damageType = 0, PartySlot slot = null){
 		
 		Vector3 damagePos = GetRandDamagePos ();
 		
@@ -383,7 +383,7 @@ public class MobSlot : MonoBehaviour
 		attackStartPos = mobAnchor.position;
 		attackStartTime = Time.time;
 		
-		if (Time.time > skillActiveTimer + 3f && mobData.stat.skill != SkillType.nothing && Random.Range (0, 100) < 10) {
+		if (Time.time > skillActiveTimer + 3f && mobData.stat.skill != SkillType.None && Random.Range (0, 100) < 10) {
 			skillActiveTimer = Time.time;
 			ActiveSkill();
 		}
@@ -487,7 +487,7 @@ public class MobSlot : MonoBehaviour
 
 	public void ActiveSkill(){
 		
-		if (mobData.stat.skill == SkillType.nothing)
+		if (mobData.stat.skill == SkillType.None)
 			return;
 
 		if(mobData.IsSkillEffected(SKillEffect.Silence))

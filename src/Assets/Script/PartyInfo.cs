@@ -247,7 +247,7 @@ public class PartyInfo : MonoBehaviour {
             str += string.Format("{0} : <color=red>{1}/{2} {3}% {4}</color>\n", Localization.Get("heaviness"),
                                  Localization.Get("atk"), Localization.Get("def"), val, Localization.Get("decrease"));
 
-        if (userData.blessingNormal != null && userData.blessingNormal.type != SKillEffect.None)
+        if (userData.blessingNormal != null && userData.blessingNormal.type != BlessingType.None)
             str += string.Format("({0}){1} <color=lime>+ {2:0}</color>\n", Localization.Get("blessing"), Localization.Get(userData.blessingNormal.type.ToString()), userData.blessingNormal.val);
 
         if (!ItemData.IsNullOrEmpty(currentChar.atkItem) && currentChar.atkItem.itemType == currentChar.stat.spc)
@@ -313,7 +313,7 @@ public class PartyInfo : MonoBehaviour {
         if (num == 0)
         {
             Dialogue dialogue3 = GameObjectProvider.Instance.InstancePrefab("dlgNoTitle", null, "UIAnchor").GetComponent<Dialogue>();
-            dialogue3.Init(null, currentChar.GetOriginal().faceIconSprite, Localization.Get("returnToMerc"), Localization.Get("ok"), null);
+            dialogue3.Init(null, currentChar.GetOriginal().faceIconSprite, Localization.Get("returnToMerc"), Localization.Get("ok"), null, null);
 
             userData.charData.Remove(currentChar);
             townData.mercWaitCharData.Insert(0, currentChar);

@@ -24,7 +24,7 @@ public class DCCostControl : MonoBehaviour {
 				}else{
 					amountText.text = cost.amount.ToString("N0");
 				}				
-				amountText.color = cost.type == DCCostType.gem ? new Color( 0.0f, 0.95f, 1.0f, 1.0f) : new Color( 1.0f, 0.86f, 0.0f, 1.0f);
+				amountText.color = cost.type == DCCostType.dia ? new Color( 0.0f, 0.95f, 1.0f, 1.0f) : new Color( 1.0f, 0.86f, 0.0f, 1.0f);
 				costType.gameObject.SetActive( true);
 				costType.sprite = SpriteProvider.Instance.GetSprite(cost.type.ToString());
 				if(!costType.preserveAspect)

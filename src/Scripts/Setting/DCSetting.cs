@@ -1,10 +1,13 @@
 using UnityEngine;
 
-public class DCSetting : MonoBehaviour {
+public class SettingData : MonoBehaviour {
 
-	public static DCSetting Instance;
+	public static SettingData Instance;
 
 	public DCSettingData data;
+	public int fps = 30;
+
+	public float effectVolume { get { return data.enableSound ? data.soundVolume : 0f; } }
 
 	void Awake()
 	{

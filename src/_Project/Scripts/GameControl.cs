@@ -161,7 +161,7 @@ public class GameControl : MonoBehaviour {
     public void PlayerGetSalary() {
         UserData user = DataClass.Instance.userData;
 
-        if (user.currentJob == null || string.IsNullOrEmpty(user.currentJob) || user.lastSalaryTime == 0 || SalaryTimer.Instance.state != SalaryTimer.TimerState.Standby) {
+        if (user.currentJob == null || string.IsNullOrEmpty(user.currentJob) || user.lastSalaryTime == 0 || SalaryTimer.Instance.state != TimerState.Standby) {
             return;
         }
 
@@ -183,7 +183,7 @@ public class GameControl : MonoBehaviour {
         UserData user = DataClass.Instance.userData;
         AppData system = DataClass.Instance.appData;
         
-        if (ADFreeDiaTimer.Instance.state != ADFreeDiaTimer.TimerState.Standby) {
+        if (ADFreeDiaTimer.Instance.state != TimerState.Standby) {
             return;
         }
 

@@ -46,7 +46,7 @@ public class StatEffect : MonoBehaviour
     {
         UserData ud = DataClass.Instance.userData;
 
-        if (ud.blessingNormal == null || ud.blessingNormal.type == BlessingType.NULL)
+        if (ud.blessingNormal == null || ud.blessingNormal.type == BlessingType.None)
         {
             return;
         }
@@ -60,7 +60,7 @@ public class StatEffect : MonoBehaviour
     {
         UserData ud = DataClass.Instance.userData;
 
-        if (ud.blessingSpecial == null || ud.blessingSpecial.type == BlessingType.NULL)
+        if (ud.blessingSpecial == null || ud.blessingSpecial.type == BlessingType.None)
         {
             return;
         }

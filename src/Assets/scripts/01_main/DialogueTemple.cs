@@ -83,7 +83,7 @@ public class TempleBlessing : MonoBehaviour
 
     void BlessingNormalAdjust(BlessingType bType)
     {
-        if (ud.blessingNormal != null && ud.blessingNormal.type != BlessingType.NULL)
+        if (ud.blessingNormal != null && ud.blessingNormal.type != BlessingType.None)
         {
             Dialogue dlg = GameObjectProvider.Instance.InstancePrefab("dlg", null, "UIAnchor").GetComponent<Dialogue>();
             dlg.Init(Localization.Get("blessing"), null, Localization.Get("blessingOverrap"), Localization.Get("yes"), Localization.Get("cancel"), delegate(int num) {
@@ -138,7 +138,7 @@ public class TempleBlessing : MonoBehaviour
 
     void BlessingSpecialAdjust(BlessingType bType)
     {
-        if (ud.blessingSpecial != null && ud.blessingSpecial.type != BlessingType.NULL)
+        if (ud.blessingSpecial != null && ud.blessingSpecial.type != BlessingType.None)
         {
             Dialogue dlg = GameObjectProvider.Instance.InstancePrefab("dlg", null, "UIAnchor").GetComponent<Dialogue>();
             dlg.Init(Localization.Get("blessing"), null, Localization.Get("blessingOverrap"), Localization.Get("yes"), Localization.Get("cancel"), delegate(int num) {

@@ -24,7 +24,7 @@ public class SpcDesc : DCAnimateClose
 	{
 		charData = data;
 
-		if (charData.stat.spc == ItemType.Null)
+		if (charData.stat.spc == ItemType.none)
 		{
 			spcTypeTab.TabSelect(1);
 		}

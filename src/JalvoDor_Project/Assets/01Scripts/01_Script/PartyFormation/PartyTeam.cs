@@ -146,7 +146,7 @@ public class PartyTeam : MonoBehaviour
             return false;
         for (int i = 0; i < gData.currentParty.Count; i++)
         {
-            if (gData.currentParty[i].stat.skillPassive != SkillId.NONE)
+            if (gData.currentParty[i].stat.skillPassive != SkillType.None)
             {
                 SkillOriginalData sd = SkillOriginalData.dict[gData.currentParty[i].stat.skillPassive];
                 for (int j = 0; j < sd.skillOptionList.Length; j++)
@@ -169,7 +169,7 @@ public class PartyTeam : MonoBehaviour
             return 0;
         for (int i = 0; i < gData.currentParty.Count; i++)
         {
-            if (gData.currentParty[i].stat.skillPassive != SkillId.NONE)
+            if (gData.currentParty[i].stat.skillPassive != SkillType.None)
             {
                 SkillOriginalData sd = SkillOriginalData.dict[gData.currentParty[i].stat.skillPassive];
                 for (int j = 0; j < sd.skillOptionList.Length; j++)

@@ -1,0 +1,6 @@
+public enum DCCostType {
+    gold,
+    dia,
+    free,
+    notAvailable
+}

@@ -1,0 +1,69 @@
+using UnityEngine;
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Runtime.Serialization.Formatters.Binary;
+
+public enum DCFileVersionControlType
+{
+	DCDefault,
+	noControl,
+	overwrite,
+	append,
+	update
+}
+
+// Files by name, each a DCFileData kept in memory and in Application.persistentDataPath/<name>.dat
+public static class DCFileManager
+{
+	static Dictionary<string, DCFileData> files = new Dictionary<string, DCFileData>();
+
+	public static string getFilePath(string name)
+	{
+		return Path.Combine(Application.persistentDataPath, name + ".dat");
+	}
+
+	public static DCFileData getFileData(string name)
+	{
+		DCFileData data;
+		if (!files.TryGetValue(name, out data))
+		{
+			data = loadFileData(name);
+			if (data == null) data = new DCFileData(name);
+			files[name] = data;
+		}
+		return data;
+	}
+
+	public static DCFileData loadFileData(string name)
+	{
+		string path = getFilePath(name);
+		if (!File.Exists(path)) return null;
+		try
+		{
+			using (FileStream stream = File.OpenRead(path))
+			{
+				DCFileData data = (DCFileData)new BinaryFormatter().Deserialize(stream);
+				data.readTime = DateTime.Now;
+				files[name] = data;
+				return data;
+			}
+		}
+		catch (Exception e)
+		{
+			Debug.LogError("DCFileManager: cannot read " + path + ": " + e.Message);
+			return null;
+		}
+	}
+
+	public static void saveFileData(string name)
+	{
+		DCFileData data = getFileData(name);
+		data.writeTime = DateTime.Now;
+		Directory.CreateDirectory(Application.persistentDataPath);
+		using (FileStream stream = File.Create(getFilePath(name)))
+		{
+			new BinaryFormatter().Serialize(stream, data);
+		}
+	}
+}

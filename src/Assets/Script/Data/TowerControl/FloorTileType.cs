@@ -1,0 +1,12 @@
+public enum FloorTileType
+{
+    Empty,
+    Mob,
+    Boss,
+    DevilKing,
+    Treasure,
+    Recovery,
+    UpStair,
+    DownStair,
+    TownPotal
+}

@@ -1,0 +1,57 @@
+using UnityEngine;
+using System.Collections.Generic;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+[System.Serializable]
+public class TownData {
+	public ObscuredInt shopLevel;
+	public ObscuredInt shopExp;
+	public ObscuredInt mercLevel;
+	public ObscuredInt mercExp;
+	public ObscuredInt templeLevel;
+	public ObscuredInt templeExp;
+
+	[System.NonSerialized]
+	public DCAction<int> OnTempleLevelChange;
+
+	public List<ItemData> shopInventory = new List<ItemData>();
+	public List<CharData> mercCharData = new List<CharData>();
+	public List<CharData> mercWaitCharData = new List<CharData>();
+
+	public double lastShopUpdateTime;
+	public double nextShopUpdateTime;
+	public double lastMercUpdateTime;
+	public double nextMercUpdateTime;
+
+	public int ShopLevel { get { return shopLevel; } set { shopLevel = value; } }
+	public int ShopExp { get { return shopExp; } set { shopExp = value; } }
+	public int MercLevel { get { return mercLevel; } set { mercLevel = value; } }
+	public int MercExp { get { return mercExp; } set { mercExp = value; } }
+	public int TempleExp { get { return templeExp; } set { templeExp = value; } }
+	public int TempleLevel {
+		get { return templeLevel; }
+		set {
+			templeLevel = value;
+			OnTempleLevelChange.doAction(templeLevel);
+		}
+	}
+
+	public void InvestTemple(DCCost cost, float ratio = 1f) {
+		AppData appData = DataClass.Instance.appData;
+		TempleExp += Mathf.FloorToInt((int)cost.amount * ratio);
+		int reqExp = (int)appData.reqExpAtTempleLevel.Evaluate(TempleLevel);
+		while (reqExp > 0 && TempleExp >= reqExp) {
+			TempleExp -= reqExp;
+			TempleLevel++;
+			reqExp = (int)appData.reqExpAtTempleLevel.Evaluate(TempleLevel);
+		}
+	}
+
+	public DCCost GetCurrentTempleInvestCost() {
+		return new DCCost(DCCostType.gold, Mathf.FloorToInt(DataClass.Instance.appData.templeInvestCostAtLevel.Evaluate(TempleLevel)));
+	}
+
+	public int GetMercWaitRoomCapacity() {
+		return 3 + MercLevel;
+	}
+}

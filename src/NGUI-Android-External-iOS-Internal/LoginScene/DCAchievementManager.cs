@@ -1,0 +1,50 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class DCAchievementEntity
+{
+	public string name;
+	public string id;
+	public string chainedAcheveGPG;
+	public int currentStep;
+	public int goalStep = 1;
+	public bool isComplete;
+	public bool isHidden;
+
+	public void Increase(int step = 1)
+	{
+		if (isComplete) return;
+		currentStep = Mathf.Min(currentStep + step, goalStep);
+		if (currentStep < goalStep) return;
+
+		isComplete = true;
+		isHidden = false;
+		if (!string.IsNullOrEmpty(chainedAcheveGPG))
+		{
+			DCAchievementEntity chained = DCAchievementManager.Instance.GetAchieveEntity(chainedAcheveGPG);
+			if (chained != null) chained.isHidden = false;
+		}
+	}
+}
+
+public class DCAchievementManager : MonoBehaviour
+{
+	public static DCAchievementManager Instance;
+	public DCAchievementEntity[] entities = new DCAchievementEntity[0];
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	public DCAchievementEntity GetAchieveEntity(string id)
+	{
+		return Array.Find(entities, e => e.id == id);
+	}
+
+	public DCAchievementEntity GetAchieveEntityByName(string name)
+	{
+		return Array.Find(entities, e => e.name == name);
+	}
+}

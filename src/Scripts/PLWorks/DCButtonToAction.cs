@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DCButtonToAction : MonoBehaviour
+{
+	public virtual void ButtonAct()
+	{
+	}
+}

@@ -1,0 +1,35 @@
+public enum SKillEffect {
+	CoolTime,
+	HoldTime,
+	AttUp,
+	AttDown,
+	Counter,
+	DefUp,
+	DefDown,
+	SpdUp,
+	SpdDown,
+	HPReduced,
+	Frieze,
+	Bodyguard,
+	Silence,
+	Gold,
+	Specialist,
+	Hill,
+	AttHill,
+	AttFullHill,
+	Attack,
+	Links,
+	OPA,
+	Taunt
+}
+
+public enum SkillType {
+	None
+}
+
+public enum SkillActiveType {
+	Active,
+	Passive,
+	MobActive,
+	MobPassive
+}

@@ -1,0 +1,28 @@
+// Stand-in for the Unity engine (UnityEngine, UnityEngine.Serialization): the editor attributes the scripts carry; no effect outside the editor.
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public class RangeAttribute : Attribute
+	{
+		public readonly float min, max;
+		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public class AddComponentMenu : Attribute
+	{
+		public AddComponentMenu(string menuName) { }
+	}
+}
+
+namespace UnityEngine.Serialization
+{
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+	public class FormerlySerializedAsAttribute : Attribute
+	{
+		public readonly string oldName;
+		public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
+	}
+}
