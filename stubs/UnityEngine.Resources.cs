@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): Resources.Load over the game's own plain files under
 // <app dir>/Resources (views = prefabs and scenes as JSON, text files as TextAsset, blank art assets), and WWW (a local file).
 // View file: {"name","tag","layer","active","position":[x,y,z],"rotation":[euler],"scale":[x,y,z],
-//   "components":[{"type":"Name","field":value,...}],"children":[...]}; a scene file: {"roots":[...]}.
+//   "components":[{"type":"Name","field":value,...}],"children":[...]}; a scene file: {"roots":[...]};
+// an entry of "roots" or "children" may be "$name": the view of file name.json nested there.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -125,6 +126,15 @@ namespace UnityEngine
 			GameObject Make(JsonElement e, string defaultName, Transform parent)
 			{
 				JsonElement v;
+				if (e.ValueKind == JsonValueKind.String)
+				{
+					// "$name": the view of another file nested here (a nested prefab)
+					GameObject view = LoadView(e.GetString().TrimStart('$'));
+					if (view == null) throw new Exception("view " + file + ": no view " + e.GetString());
+					GameObject nested = Cloner.Copy(new[] { view }, new Dictionary<object, object>(ReferenceEqualityComparer.Instance))[0];
+					if (parent != null) nested.transform.SetParentRaw(parent);
+					return nested;
+				}
 				GameObject g = new GameObject(e.TryGetProperty("name", out v) ? v.GetString() : defaultName, false, typeof(Transform));
 				if (parent != null) g.transform.SetParentRaw(parent);
 				foreach (JsonProperty p in e.EnumerateObject())
