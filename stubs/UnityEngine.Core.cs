@@ -459,17 +459,17 @@ namespace UnityEngine
 		}
 
 		// copies the trees of the given roots into the scene (no lifecycle yet), fills map original -> copy
-		internal static GameObject[] Copy(GameObject[] roots, Dictionary<object, object> map)
+		internal static GameObject[] Copy(GameObject[] roots, Dictionary<object, object> map, bool inScene = true)
 		{
-			GameObject[] copies = roots.Select(r => CopyTree(r, map)).ToArray();
+			GameObject[] copies = roots.Select(r => CopyTree(r, map, inScene)).ToArray();
 			foreach (KeyValuePair<object, object> p in map.ToArray())
 				if (p.Key is Component) CopyFields(p.Key, p.Value, map, true);
 			return copies;
 		}
 
-		static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
+		static GameObject CopyTree(GameObject src, Dictionary<object, object> map, bool inScene)
 		{
-			GameObject g = new GameObject(src.name, true, src.transform.GetType());
+			GameObject g = new GameObject(src.name, inScene, src.transform.GetType());
 			g.tag = src.tag;
 			g.layer = src.layer;
 			g.SetActiveRaw(src.activeSelf);
@@ -478,7 +478,7 @@ namespace UnityEngine
 				map[c] = c is Transform ? g.transform : g.AddRaw(c.GetType());
 			g.transform.CopyTransform(src.transform);
 			foreach (Transform child in src.transform.children)
-				CopyTree(child.gameObject, map).transform.SetParentRaw(g.transform);
+				CopyTree(child.gameObject, map, inScene).transform.SetParentRaw(g.transform);
 			return g;
 		}
 

@@ -131,7 +131,7 @@ namespace UnityEngine
 					// "$name": the view of another file nested here (a nested prefab)
 					GameObject view = LoadView(e.GetString().TrimStart('$'));
 					if (view == null) throw new Exception("view " + file + ": no view " + e.GetString());
-					GameObject nested = Cloner.Copy(new[] { view }, new Dictionary<object, object>(ReferenceEqualityComparer.Instance))[0];
+					GameObject nested = Cloner.Copy(new[] { view }, new Dictionary<object, object>(ReferenceEqualityComparer.Instance), false)[0];
 					if (parent != null) nested.transform.SetParentRaw(parent);
 					return nested;
 				}

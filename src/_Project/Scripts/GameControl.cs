@@ -195,6 +195,7 @@ public class GameControl : MonoBehaviour {
     public void PlayerReborn() {
         UserData user = DataClass.Instance.userData;
         user.gameRecord.rebornNum++;
+        user.SetFlag("charSelectType", 0);
         
         if (!ItemData.IsNullOrEmpty(user.charData[0].atkItem)) {
             user.inventory.Add(user.charData[0].atkItem);

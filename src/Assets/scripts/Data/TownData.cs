@@ -39,11 +39,16 @@ public class TownData {
 	public void InvestTemple(DCCost cost, float ratio = 1f) {
 		AppData appData = DataClass.Instance.appData;
 		TempleExp += Mathf.FloorToInt((int)cost.amount * ratio);
-		int reqExp = (int)appData.reqExpAtTempleLevel.Evaluate(TempleLevel);
+		int reqExp = (int)appData.reqExpAtTempleLevel.Evaluate(TempleLevel), oldLevel = TempleLevel;
 		while (reqExp > 0 && TempleExp >= reqExp) {
 			TempleExp -= reqExp;
 			TempleLevel++;
 			reqExp = (int)appData.reqExpAtTempleLevel.Evaluate(TempleLevel);
+		}
+		if (TempleLevel > oldLevel && ToasterMessage.Instance != null) {
+			MsgTownLvUp msg = Object.Instantiate(GameObjectProvider.Instance.GetPrefabObject("msgTownLvUp")).GetComponent<MsgTownLvUp>();
+			msg.Init(0, TempleLevel);
+			ToasterMessage.Instance.SetObject(msg.transform);
 		}
 	}
 

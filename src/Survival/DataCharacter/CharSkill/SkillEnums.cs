@@ -24,7 +24,7 @@ public enum SKillEffect {
 }
 
 public enum SkillType {
-	None
+	None, PowerStrike, WarCry, Heal, GoldSense, WeaponMaster, Thorns, MobSmash, MobIronSkin
 }
 
 public enum SkillActiveType {

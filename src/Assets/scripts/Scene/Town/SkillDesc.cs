@@ -61,6 +61,26 @@ public class SkillDesc : DCAnimateClose
 		}
 	}
 
+	public void	ButtonActUpgrade()
+	{
+		AppData ad = DataClass.Instance.appData;
+		if (charData.SkillExp < (int)ad.reqExpAtSkillLevel.Evaluate(charData.SkillLevel))
+			return;
+		DCCost cost = ad.GetSkillUpgradeCost(charData.SkillLevel);
+		if (!DataClass.Instance.userData.ConsumeCost(cost))
+		{
+			NotEnoughCredit.PopNotEnoughDig(cost);
+			return;
+		}
+		DCUtility.soundPopAtOrigin("statUp");
+		charData.SkillLevel++;
+		charData.SkillExp = 0;
+		foreach (Transform parent in skillOptionParent)
+			foreach (Transform child in parent)
+				Destroy(child.gameObject);
+		Init(charData);
+	}
+
 	private void	UpdateNextLevelDesc()
 	{
 		upgradeCost.Cost = DataClass.Instance.appData.GetSkillUpgradeCost(charData.SkillLevel);

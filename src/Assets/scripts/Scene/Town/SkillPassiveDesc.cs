@@ -60,6 +60,26 @@ public class SkillPassiveDesc : DCAnimateClose
 			UpdateSkillOptionDesc(1);
 		}
 	}
+
+	public void	ButtonActUpgrade()
+	{
+		AppData ad = DataClass.Instance.appData;
+		if (charData.SkillPassiveExp < (int)ad.reqExpAtSkillLevel.Evaluate(charData.SkillPassiveLevel))
+			return;
+		DCCost cost = ad.GetSkillUpgradeCost(charData.SkillPassiveLevel);
+		if (!DataClass.Instance.userData.ConsumeCost(cost))
+		{
+			NotEnoughCredit.PopNotEnoughDig(cost);
+			return;
+		}
+		DCUtility.soundPopAtOrigin("statUp");
+		charData.SkillPassiveLevel++;
+		charData.SkillPassiveExp = 0;
+		foreach (Transform parent in skillOptionParent)
+			foreach (Transform child in parent)
+				Destroy(child.gameObject);
+		Init(charData);
+	}
 	
 	private void	UpdateNextLevelDesc()
 	{

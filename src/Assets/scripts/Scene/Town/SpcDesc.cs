@@ -66,6 +66,24 @@ public class SpcDesc : DCAnimateClose
 		}
 	}
 
+	public void	ButtonActUpgrade()
+	{
+		AppData ad = DataClass.Instance.appData;
+		if (charData.SpcExp < (int)ad.reqExpAtSpcLevel.Evaluate(charData.SpcLevel))
+			return;
+		DCCost cost = ad.GetSpcUpgradeCost(charData.SpcLevel);
+		if (!DataClass.Instance.userData.ConsumeCost(cost))
+		{
+			NotEnoughCredit.PopNotEnoughDig(cost);
+			return;
+		}
+		DCUtility.soundPopAtOrigin("statUp");
+		charData.SpcLevel++;
+		charData.SpcExp = 0;
+		charData.UpdateFinalStat();
+		Init(charData);
+	}
+
 	private void	UpdateNextLevelDesc()
 	{
 		switch(charData.stat.spc)
