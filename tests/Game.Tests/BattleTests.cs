@@ -17,17 +17,17 @@ public class BattleTests : StartTest
 		Assert.Equal("town", Fsm.ActiveStateName);
 	}
 
-	// the first floor of tower1 with a mob of the given kind on the tile next to the player, both tiles tapped
+	// the first floor of tower01 with a mob of the given kind on the tile next to the player, both tiles tapped
 	void WalkIntoMob(string mobId, FloorTileType type = FloorTileType.Mob)
 	{
-		Type("fsm TOWER1");
+		Type("fsm TOWER01");
 		Type("wait 0.5");
 		Assert.Equal("tower", Fsm.ActiveStateName);
 		FloorTileData tile = User.GetTowerDataPlayerPos().tileData[19];
 		tile.tileType = type;
 		tile.mobID = mobId;
 		tile.mobNum = 1;
-		Type("send floor-tower1 Refresh");
+		Type("send floor-tower01 Refresh");
 		Type("send tile19 SelectSlot");
 		Type("send tile19 SelectSlot");
 	}
@@ -39,6 +39,7 @@ public class BattleTests : StartTest
 		WalkIntoMob("goblin");
 		Assert.Equal("battle", Fsm.ActiveStateName);
 		Assert.Contains("mob0", Screen());
+		Assert.Contains("tapTip", Screen());
 		int gold = User.GoldNum;
 
 		for (int i = 0; i < 60 && Fsm.ActiveStateName == "battle"; i++) {
@@ -49,6 +50,7 @@ public class BattleTests : StartTest
 		Assert.True(User.GoldNum > gold);
 		Assert.Equal(1, (int)User.gameRecord.totalKillNum0);
 		Assert.Contains("exp: EXP", Screen());
+		Assert.DoesNotContain("tapTip", Screen());
 		Type("wait 2");
 		Assert.Equal("tower", Fsm.ActiveStateName);
 		Assert.Equal(FloorTileType.Empty, User.GetTowerDataPlayerPos().tileData[19].tileType);
@@ -82,6 +84,8 @@ public class BattleTests : StartTest
 	public void AnInterviewWonGivesTheJobWhoseSalaryIsPaidOncePerPeriod()
 	{
 		StartInTown();
+		User.charData[0].stat.atk = 40;
+		User.charData[0].CurrentHp = 100;
 		Type("fsm JOB");
 		Assert.Contains("job0: Town Guard", Screen());
 		int gold = User.GoldNum;
@@ -96,17 +100,16 @@ public class BattleTests : StartTest
 		}
 		Assert.Equal("jobGet", Fsm.ActiveStateName);
 		Assert.Equal("guard", User.currentJob);
-		Assert.Equal((int)User.charData[0].finalStat.hp, User.charData[0].CurrentHp);
+		Assert.Equal(100, User.charData[0].CurrentHp);
 
-		gold = User.GoldNum;
 		Type("wait 3");
 		Assert.Equal("town", Fsm.ActiveStateName);
-		Assert.Equal(gold + 50, User.GoldNum);
+		Assert.Equal(gold - 100 + 50, User.GoldNum);
 		Type("wait 3");
-		Assert.Equal(gold + 50, User.GoldNum);
+		Assert.Equal(gold - 100 + 50, User.GoldNum);
 		User.nexSalaryTime = System.DateTime.Now.ToOADate();
 		Type("wait 3");
-		Assert.Equal(gold + 100, User.GoldNum);
+		Assert.Equal(gold - 100 + 100, User.GoldNum);
 
 		Type("send GameControl StartupObject playerInfo");
 		Assert.Contains("job: <color=yellow>Job : Town Guard </color>", Screen());
@@ -161,27 +164,30 @@ public class BattleTests : StartTest
 	}
 
 	[Fact]
-	public void Scratch()
+	public void AFallenMemberIsRevivedForDiaOrLeavesThePartyForTheTown()
 	{
 		StartInTown();
-		var log = new System.Text.StringBuilder();
-		User.charData[0].stat.atk = 1;
-		WalkIntoMob("orcLord", FloorTileType.Boss);
-		for (int i = 0; i < 3; i++) Type("send bossBattleStart ButtonActNext");
-		int hp = User.charData[0].CurrentHp;
-		string[] states = new string[0];
-		var seen = new System.Collections.Generic.HashSet<string>();
-		string last = "";
-		for (int i = 0; i < 150; i++) { Type("wait 0.1"); string now = Game.mobTeam.mobSlot[0].fsm.ActiveStateName + " " + User.charData[0].CurrentHp + " " + Game.mobTeam.mobSlot[0].mobData.CurrentHp; if (now != last) log.AppendLine(Time.time + " " + now); last = now; }
-		log.AppendLine("hp " + hp + " -> " + User.charData[0].CurrentHp + " states " + string.Join(",", seen));
-		User.charData[0].CurrentHp = 1;
-		Type("wait 4");
-		log.AppendLine(Fsm.ActiveStateName + " hp " + User.charData[0].CurrentHp);
-		log.AppendLine(Type("show dlgQuickResurrect"));
-		log.AppendLine(Type("send dlgQuickResurrect ButtonActSelect 1"));
-		Type("wait 0.5");
-		log.AppendLine(Fsm.ActiveStateName + " deaths " + User.gameRecord.deathNum);
-		log.AppendLine(string.Join("\n", FrameLoop.Errors.FindAll(e => !e.Contains("GameData") && !e.Contains("same key"))));
-		System.IO.File.WriteAllText("/tmp/v9scratch.txt", log.ToString());
+		CharData archer = new CharData(CharOriginalData.dict["archer"], 0, 0) { formationPos = 1 };
+		User.charData.Add(archer);
+		User.DiaNum = 10;
+		WalkIntoMob("goblinChief");
+		Game.currentMobSwarm[0].stat.hp = 10000;
+		Game.currentMobSwarm[0].CurrentHp = 10000;
+
+		archer.CurrentHp = 0;
+		Type("wait 0.2");
+		Assert.Contains("message: Revive Archer right away?", Type("show dlgQuickResurrect"));
+		Type("send dlgQuickResurrect ButtonActSelect 0");
+		Assert.Equal(9, User.DiaNum);
+		Assert.Equal((int)archer.finalStat.hp, archer.CurrentHp);
+
+		archer.CurrentHp = 0;
+		Type("wait 0.2");
+		Type("send dlgQuickResurrect ButtonActSelect 1");
+		Assert.Equal("battle", Fsm.ActiveStateName);
+		Assert.Single(User.charData);
+		Assert.Same(archer, User.townData.mercCharData[0]);
+		Assert.Equal((int)archer.finalStat.hp, archer.CurrentHp);
+		Assert.DoesNotContain("party1", Screen());
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,12 +16,12 @@ public class CreditTests : StartTest
 		GameObjectProvider.Instance.StartupObject("topUI");
 	}
 
-	GameObject OpenCredit()
+	// opened as the top bar and the not-enough-credit dialogue open it
+	void OpenCredit()
 	{
 		StartInTown();
 		GameObjectProvider.Instance.StartupObject("credit");
 		Type("wait 0.1");
-		return GameObject.Find("credit");
 	}
 
 	static string TextOf(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
@@ -135,7 +134,7 @@ public class CreditTests : StartTest
 	public void PowerupAdWatchedRaisesThePowerShownOnTheFloorAndIsOfferedOnce()
 	{
 		StartInTown();
-		Type("fsm TOWER1");
+		Type("fsm TOWER01");
 		Type("wait 0.5");
 		UnityAdsHelper.TestSetAd(true, true);
 		GameControl.ShowPowerupAD();
@@ -238,5 +237,19 @@ public class CreditTests : StartTest
 		Type("wait 0.1");
 		Assert.True(granted);
 		Assert.Contains("hi_by Unity", Type("send PermissionManager SendTestMessage hi") + Type("wait 0.1"));
+	}
+
+	[Fact]
+	public void ASocialStateOfAGraphCallsTheSocialManagerByName()
+	{
+		GameObject go = new GameObject("social");
+		go.SetActive(false);
+		PlayMakerFSM graph = go.AddComponent<PlayMakerFSM>();
+		HutongGames.PlayMaker.Actions.PMSocialManager rate = new HutongGames.PlayMaker.Actions.PMSocialManager { methodName = "RatePop", parameters = new HutongGames.PlayMaker.FsmVar[0] };
+		graph.startState = "rate";
+		graph.states = new[] { new HutongGames.PlayMaker.FsmStateData { name = "rate", actions = new HutongGames.PlayMaker.FsmStateAction[] { rate } } };
+		go.SetActive(true);
+		Type("wait 0.1");
+		Assert.Equal("Rate", AndroidMessage.last.title);
 	}
 }

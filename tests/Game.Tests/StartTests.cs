@@ -31,7 +31,7 @@ public class StartTests : StartTest
 	{
 		Assert.Contains("Intro", Screen());
 		Assert.Equal("intro", Fsm.ActiveStateName);
-		Assert.True(TowerOriginalData.dict.ContainsKey("tower1"));
+		Assert.True(TowerOriginalData.dict.ContainsKey("tower01"));
 		Assert.Equal((int)DataClass.Instance.appData.miniumStartGold, DataClass.Instance.userData.GoldNum);
 
 		Animator pages = GameObject.Find("Intro").GetComponent<Animator>();
@@ -53,8 +53,8 @@ public class StartTests : StartTest
 	{
 		UserData user = DataClass.Instance.userData;
 		user.GoldNum = 777;
-		user.towerData.Add(new TowerData(TowerOriginalData.dict["tower1"]));
-		user.playerPos = "tower1";
+		user.towerData.Add(new TowerData(TowerOriginalData.dict["tower01"]));
+		user.playerPos = "tower01";
 		DataClass.Instance.SaveUserData();
 		DataClass.Instance.userData = new UserData();
 		DCFileManager.loadFileData("userData");

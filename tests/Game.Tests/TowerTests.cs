@@ -6,7 +6,7 @@ public class TowerTests : StartTest
 {
 	PlayMakerFSM Fsm { get { return GameControl.Instance.fsm; } }
 	UserData User { get { return DataClass.Instance.userData; } }
-	TowerData Tower { get { return User.GetTowerData("tower1"); } }
+	TowerData Tower { get { return User.GetTowerData("tower01"); } }
 
 	void StartInTown(bool tipsSeen = true)
 	{
@@ -21,7 +21,7 @@ public class TowerTests : StartTest
 
 	void EnterTower1()
 	{
-		Type("send gate-tower1 ButtonAct");
+		Type("send gate-tower01 ButtonAct");
 		Type("send floorSelect ButtonAct_Go");
 		Type("wait 0.5");
 		Assert.Equal("tower", Fsm.ActiveStateName);
@@ -31,7 +31,7 @@ public class TowerTests : StartTest
 	void StepOnto(FloorTileType type)
 	{
 		Tower.tileData[19].tileType = type;
-		Type("send floor-tower1 Refresh");
+		Type("send floor-tower01 Refresh");
 		Type("send tile19 SelectSlot");
 		Type("send tile19 SelectSlot");
 	}
@@ -41,7 +41,7 @@ public class TowerTests : StartTest
 	{
 		StartInTown(false);
 		Type("send townStart ButtonAct_Close");
-		Type("send gate-tower1 ButtonAct");
+		Type("send gate-tower01 ButtonAct");
 		string select = Type("show floorSelect");
 		Assert.Contains("floor: 1F", select);
 		Assert.Contains("msg0: From the first floor: free", select);
@@ -49,13 +49,13 @@ public class TowerTests : StartTest
 		Type("wait 0.5");
 
 		Assert.Equal("tower", Fsm.ActiveStateName);
-		Assert.Equal("tower1", User.playerPos);
+		Assert.Equal("tower01", User.playerPos);
 		Assert.Equal(0, (int)Tower.currentFloorNum);
 		string screen = Screen();
 		Assert.Contains("currentFloor: Goblin Tower\n(1 F)", screen.Replace("\r", ""));
 		Assert.Contains("tile44", screen);
 		Assert.Contains("tipAttack1", screen);
-		Assert.Same(GameObject.Find("floor-tower1").GetComponent<TowerFloor>(), TowerFloor.Instance);
+		Assert.Same(GameObject.Find("floor-tower01").GetComponent<TowerFloor>(), TowerFloor.Instance);
 		Type("send tipAttack1 ButtonAct_Close");
 		Assert.Equal(1f, Time.timeScale);
 	}
@@ -64,11 +64,11 @@ public class TowerTests : StartTest
 	public void AReachedFloorCostsTheTeleportAndIsRefusedWhenShort()
 	{
 		StartInTown();
-		TowerData tower = new TowerData(TowerOriginalData.dict["tower1"]);
+		TowerData tower = new TowerData(TowerOriginalData.dict["tower01"]);
 		tower.maxFloor = 1;
 		User.towerData.Add(tower);
 
-		Type("send gate-tower1 ButtonAct");
+		Type("send gate-tower01 ButtonAct");
 		Type("send spinner0 ButtonAct_Up");
 		Type("send spinner0 ButtonAct_Up");
 		Type("wait 0.2");
@@ -97,12 +97,12 @@ public class TowerTests : StartTest
 		EnterTower1();
 		StepOnto(FloorTileType.Empty);
 		Assert.Equal("emptyField", Fsm.ActiveStateName);
-		Assert.True(GameObject.Find("field-tower1") != null);
+		Assert.True(GameObject.Find("field-tower01") != null);
 		Type("wait 1");
 
 		Assert.Equal("tower", Fsm.ActiveStateName);
 		Assert.Equal(19, (int)Tower.playerPos);
-		Assert.Null(GameObject.Find("field-tower1"));
+		Assert.Null(GameObject.Find("field-tower01"));
 	}
 
 	[Fact]
@@ -163,7 +163,7 @@ public class TowerTests : StartTest
 		EnterTower1();
 		Tower.tileData[19].tileType = Tower.tileData[20].tileType = FloorTileType.Empty;
 		Tower.tileData[27].tileType = Tower.tileData[40].tileType = FloorTileType.Mob;
-		Type("send floor-tower1 Refresh");
+		Type("send floor-tower01 Refresh");
 		Assert.True(GameObject.Find("tile27/reach") != null);
 		Assert.Null(GameObject.Find("tile40/reach"));
 
@@ -201,7 +201,7 @@ public class TowerTests : StartTest
 
 		int items = User.inventory.Count;
 		Tower.tileData[20].tileType = FloorTileType.Treasure;
-		Type("send floor-tower1 Refresh");
+		Type("send floor-tower01 Refresh");
 		Type("send tile20 SelectSlot");
 		Type("send tile20 SelectSlot");
 		Assert.Equal("boxInfield", Fsm.ActiveStateName);
@@ -237,20 +237,20 @@ public class TowerTests : StartTest
 	public void ALockedTowerOpensForItsUnlockCost()
 	{
 		StartInTown();
-		Type("send gate-tower2 ButtonAct");
+		Type("send gate-tower02 ButtonAct");
 		Assert.Null(GameObject.Find("floorSelect"));
 		Type("send dlgUnlock ButtonActSelect 0");
 		Assert.Contains("Not enough dia", Screen());
 		Type("send dlg ButtonActSelect 1");
 
 		User.DiaNum = 30;
-		Type("send gate-tower2 ButtonAct");
+		Type("send gate-tower02 ButtonAct");
 		Type("send dlgUnlock ButtonActSelect 0");
 		Assert.Equal(0, User.DiaNum);
-		Type("send gate-tower2 ButtonAct");
+		Type("send gate-tower02 ButtonAct");
 		Type("send floorSelect ButtonAct_Go");
 		Type("wait 0.5");
-		Assert.Equal("tower2", User.playerPos);
+		Assert.Equal("tower02", User.playerPos);
 		Assert.Contains("Frost Tower", Screen());
 	}
 }
