@@ -8,11 +8,6 @@ public class HeroTests : StartTest
 {
 	class Fresh : EngineTest { }
 
-	public HeroTests()
-	{
-		Restart(Path.Combine(Path.GetTempPath(), "GameTests", System.Guid.NewGuid().ToString("N")));
-	}
-
 	// a new start of the program (every static fresh) on the save under path
 	void Restart(string path)
 	{

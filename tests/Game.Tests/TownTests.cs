@@ -61,6 +61,8 @@ public class TownTests : StartTest
 		Assert.Equal(0, User.GoldNum);
 		Assert.Equal(433, User.FoodNum);
 		Assert.Equal("Not enough gold", TextOf("dlg/title"));
+		Type("send dlg ButtonActSelect 0");
+		Assert.NotNull(GameObject.Find("credit"));
 	}
 
 	[Fact]
