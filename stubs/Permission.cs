@@ -6,7 +6,7 @@ using UnityEngine;
 
 public static class PermissionPlugin
 {
-	public enum AndroidPermission { READ_EXTERNAL_STORAGE, WRITE_EXTERNAL_STORAGE }
+	public enum AndroidPermission { WRITE_EXTERNAL_STORAGE }
 
 	static string receiver;
 	static readonly HashSet<AndroidPermission> granted = new HashSet<AndroidPermission>();

@@ -22,7 +22,6 @@ public class PlayMakerFSM : MonoBehaviour
 	[NonSerialized] bool started;
 
 	public Fsm Fsm { get { return fsm; } }
-	public string FsmName { get { return fsmName; } }
 	public string ActiveStateName { get { return fsm == null ? "" : fsm.ActiveStateName; } }
 
 	void Awake() { fsm = new Fsm(this); started = false; }
@@ -67,7 +66,7 @@ namespace HutongGames.PlayMaker
 			{
 				FsmState s = new FsmState { Name = d.name, Fsm = this };
 				foreach (FsmTransitionData t in d.transitions ?? new FsmTransitionData[0]) s.Transitions[t.eventName] = t.toState;
-				s.Actions = (d.actions ?? new FsmStateAction[0]).Select(a => FsmActionBuilder.Create(a, this, s)).Where(a => a != null).ToArray();
+				s.Actions = (d.actions ?? new FsmStateAction[0]).Select(a => FsmActionBuilder.Create(a, this)).Where(a => a != null).ToArray();
 				States.Add(s);
 			}
 		}
@@ -171,7 +170,6 @@ namespace HutongGames.PlayMaker
 		protected FsmStateAction() { Reset(); }
 		internal FsmStateAction Copy() { return (FsmStateAction)MemberwiseClone(); }
 		public Fsm Fsm { get; internal set; }
-		public FsmState State { get; internal set; }
 		public GameObject Owner { get { return Fsm.GameObject; } }
 		public bool Finished { get; set; }
 		public bool Entered { get; set; }
@@ -187,12 +185,11 @@ namespace HutongGames.PlayMaker
 	// Unity's serializer leaves fields (no null strings, arrays or Fsm variables); named FsmGameObjects are the FSM's variables.
 	static class FsmActionBuilder
 	{
-		internal static FsmStateAction Create(FsmStateAction template, Fsm fsm, FsmState state)
+		internal static FsmStateAction Create(FsmStateAction template, Fsm fsm)
 		{
 			if (template == null) return null;
 			FsmStateAction a = template.Copy();
 			a.Fsm = fsm;
-			a.State = state;
 			foreach (FieldInfo fi in a.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
 				Type ft = fi.FieldType;
@@ -290,10 +287,7 @@ namespace HutongGames.PlayMaker
 	}
 
 	[Serializable]
-	public class FsmObject : NamedVariable
-	{
-		public UnityEngine.Object Value;
-	}
+	public class FsmObject : NamedVariable { }
 
 	// A value of any type; from a string "int:3", "float:1.5", "bool:true", "string:text" or plain text ("" = none).
 	[Serializable]

@@ -33,7 +33,6 @@ namespace PathologicalGames
 	public class SpawnPool : MonoBehaviour
 	{
 		public string poolName = "";
-		public GameObject[] prefabs;
 		readonly List<Transform> spawned = new List<Transform>();
 		readonly Dictionary<GameObject, List<Transform>> despawned = new Dictionary<GameObject, List<Transform>>();
 		readonly Dictionary<Transform, GameObject> prefabOf = new Dictionary<Transform, GameObject>();
@@ -45,7 +44,6 @@ namespace PathologicalGames
 		void Awake()
 		{
 			if (string.IsNullOrEmpty(poolName)) poolName = gameObject.name.Replace("Pool", "");
-			if (prefabs != null) foreach (GameObject p in prefabs) if (p != null) prefabByName[p.name] = p;
 			PoolManager.Pools.Add(this);
 		}
 
@@ -56,7 +54,6 @@ namespace PathologicalGames
 		public Transform Spawn(GameObject prefab, Vector3 pos, Quaternion rot) { return Spawn(prefab, pos, rot, null); }
 		public Transform Spawn(string prefabName) { return Spawn(FindPrefab(prefabName), Vector3.zero, Quaternion.identity, null); }
 		public Transform Spawn(string prefabName, Transform parent) { return Spawn(FindPrefab(prefabName), Vector3.zero, Quaternion.identity, parent); }
-		public Transform Spawn(string prefabName, Vector3 pos, Quaternion rot) { return Spawn(FindPrefab(prefabName), pos, rot, null); }
 		public Transform Spawn(string prefabName, Vector3 pos, Quaternion rot, Transform parent) { return Spawn(FindPrefab(prefabName), pos, rot, parent); }
 
 		public Transform Spawn(GameObject prefab, Vector3 pos, Quaternion rot, Transform parent)

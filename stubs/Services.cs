@@ -54,12 +54,9 @@ public class AdManager
 {
 	static AdManager instance;
 	public static AdManager Instance { get { return instance ?? (instance = new AdManager()); } }
-	public bool bannerVisible;
-	public bool bannerMargin;
-
-	public void ShowTimeBanner() { bannerVisible = true; }
-	public void HideBanner() { bannerVisible = false; }
-	public void BannerAddMarzine(bool add) { bannerMargin = add; }
+	public void ShowTimeBanner() { }
+	public void HideBanner() { }
+	public void BannerAddMarzine(bool add) { }
 }
 
 public static class BillingManager
@@ -97,11 +94,8 @@ public class GPAnalyticsManager
 {
 	static GPAnalyticsManager instance;
 	public static GPAnalyticsManager Instance { get { return instance ?? (instance = new GPAnalyticsManager()); } }
-	public readonly List<string> events = new List<string>();
-
 	public void SendEvent(string category, string action, string label)
 	{
-		events.Add(category + "/" + action + "/" + label);
 		Debug.Log("Analytics: " + category + " / " + action + " / " + label);
 	}
 }
@@ -109,11 +103,11 @@ public class GPAnalyticsManager
 public class AndroidMessage
 {
 	public static AndroidMessage last;
-	public string title, message;
+	public string title;
 
 	public static AndroidMessage Create(string title, string message)
 	{
 		Debug.Log("[" + title + "] " + message);
-		return last = new AndroidMessage { title = title, message = message };
+		return last = new AndroidMessage { title = title };
 	}
 }

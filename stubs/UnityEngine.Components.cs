@@ -10,7 +10,7 @@ namespace UnityEngine
 		public int width, height;
 	}
 
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+	public enum TextureFormat { RGB24 = 3 }
 
 	public class Texture2D : Texture
 	{
@@ -24,29 +24,25 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Rect rect;
-		public Texture2D texture;
 		public Bounds bounds;
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
 			Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
 			Vector3 center = new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0f);
-			return new Sprite { texture = texture, rect = rect, bounds = new Bounds(center, size) };
+			return new Sprite { rect = rect, bounds = new Bounds(center, size) };
 		}
 	}
 
 	public class Material : Object
 	{
 		public Color color = Color.white;
-		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 		public Material() { }
-		public Material(Material source) { name = source.name; color = source.color; offsets = new Dictionary<string, Vector2>(source.offsets); }
-		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
-		public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
+		public Material(Material source) { name = source.name; color = source.color; }
+		public void SetTextureOffset(string propertyName, Vector2 offset) { }
 	}
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material sharedMaterial;
 		bool ownMaterial;
 		// like Unity: reading .material gives this renderer its own copy of the shared material
@@ -83,7 +79,6 @@ namespace UnityEngine
 	// The controller is plain data set by the view files: the entry state and transitions written "from trigger to" ("*" = any state).
 	public class Animator : Behaviour
 	{
-		public float speed = 1f;
 		public string entryState;
 		public string[] transitions = new string[0];
 		string state;
@@ -117,11 +112,10 @@ namespace UnityEngine
 		}
 	}
 
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+	public enum QueueMode { PlayNow = 2 }
 
 	public class AnimationState
 	{
-		public string name;
 		public float time, speed = 1f, length;
 	}
 
@@ -129,24 +123,21 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public string clip;
-		string playing;
 		public AnimationState this[string name]
 		{
-			get { AnimationState s; if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState { name = name }; return s; }
+			get { AnimationState s; if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState(); return s; }
 		}
-		public bool isPlaying { get { return playing != null; } }
 		public bool Play() { return clip != null && Play(clip); }
-		public bool Play(string animation) { playing = animation; this[animation].time = 0f; return true; }
+		public bool Play(string animation) { this[animation].time = 0f; return true; }
 		public void PlayQueued(string animation, QueueMode queue) { Play(animation); }
-		public void Stop() { playing = null; }
+		public void Stop() { }
 	}
 
 	public class ParticleSystem : Component
 	{
 		public float emissionRate = 10f, startSpeed = 5f, startSize = 1f, startRotation;
-		public bool isPlaying;
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 		public void Clear() { }
 	}
 
@@ -194,10 +185,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Collider : Component
-	{
-		public bool enabled = true;
-	}
+	public class Collider : Component { }
 
 	public class BoxCollider : Collider
 	{
@@ -220,9 +208,9 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public float mass = 1f, drag, angularDrag = 0.05f;
+		public float drag, angularDrag = 0.05f;
 		public bool isKinematic;
-		public void AddForce(Vector3 force) { if (!isKinematic) velocity += force * (0.02f / mass); }
+		public void AddForce(Vector3 force) { if (!isKinematic) velocity += force * 0.02f; }
 		public void AddRelativeForce(Vector3 force) { AddForce(transform.rotation * force); }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
 		{
@@ -242,8 +230,7 @@ namespace UnityEngine
 
 	public class CanvasGroup : Behaviour
 	{
-		public float alpha = 1f;
-		public bool blocksRaycasts = true, interactable = true;
+		public bool blocksRaycasts = true;
 	}
 
 	// immediate-mode GUI: nothing is drawn in the stand-in

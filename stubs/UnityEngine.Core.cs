@@ -14,33 +14,23 @@ namespace UnityEngine
 
 	public class Object
 	{
-		static int lastId;
-		int id = ++lastId;
 		internal bool destroyed;
 		string objName = "";
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
 		public static bool operator ==(Object a, Object b) { return IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b); }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
 
 		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Cloner.Instantiate(original, parent, worldPositionStays, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, null, false, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Instantiate(original, parent, false, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
-		internal Object CloneAsset() { Object o = (Object)MemberwiseClone(); o.id = ++lastId; o.name = name + "(Clone)"; return o; }
+		internal Object CloneAsset() { Object o = (Object)MemberwiseClone(); o.name = name + "(Clone)"; return o; }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (obj != null) FrameLoop.ScheduleDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (obj != null) FrameLoop.Kill(obj); }
 		public static void DontDestroyOnLoad(Object target) { }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -64,11 +54,7 @@ namespace UnityEngine
 		public Transform transform { get { return t; } }
 		public GameObject gameObject { get { return this; } }
 
-		public GameObject() : this("GameObject") { }
-		public GameObject(string name, params Type[] components) : this(name, true, typeof(Transform))
-		{
-			foreach (Type c in components) AddComponent(c);
-		}
+		public GameObject(string name) : this(name, true, typeof(Transform)) { }
 		internal GameObject(string name, bool inScene, Type transformType)
 		{
 			this.name = name;
@@ -91,12 +77,11 @@ namespace UnityEngine
 		}
 		internal void SetActiveRaw(bool value) { activeSelf = value; }
 
-		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(Type type)
+		public T AddComponent<T>() where T : Component
 		{
-			Component c = AddRaw(type);
+			Component c = AddRaw(typeof(T));
 			FrameLoop.Refresh(c);
-			return c;
+			return (T)c;
 		}
 		internal Component AddRaw(Type type)
 		{
@@ -125,17 +110,9 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			return Subtree(includeInactive).SelectMany(g => g.components.OfType<T>()).ToArray();
-		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform p = t; p != null; p = p.parentT) { T c = p.gameObject.GetComponent<T>(); if (c != null) return c; }
-			return default(T);
 		}
 		internal IEnumerable<GameObject> Subtree(bool includeInactive)
 		{
@@ -145,7 +122,6 @@ namespace UnityEngine
 				foreach (GameObject g in c.gameObject.Subtree(includeInactive)) yield return g;
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
@@ -154,11 +130,8 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { Messages.Send(this, methodName, true, value, SendMessageOptions.RequireReceiver, 0); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, false, null, options, 0); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, true, value, options, 0); }
-		public void BroadcastMessage(string methodName) { Messages.Send(this, methodName, false, null, SendMessageOptions.RequireReceiver, 1); }
-		public void BroadcastMessage(string methodName, object value) { Messages.Send(this, methodName, true, value, SendMessageOptions.RequireReceiver, 1); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, false, null, options, 1); }
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, true, value, options, 1); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, true, value, options, -1); }
 
 		// "a/b/c" matches an active object named c whose parent is b under a; a leading "/" anchors at a root
 		public static GameObject Find(string name)
@@ -174,8 +147,7 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return FrameLoop.objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
+		public static GameObject FindGameObjectWithTag(string tag) { return FrameLoop.objects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
 	}
 
 	public class Component : Object
@@ -185,30 +157,15 @@ namespace UnityEngine
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public bool CompareTag(string tag) { return gameObject.tag == tag; }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
 
-		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { gameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object value) { gameObject.BroadcastMessage(methodName, value); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, value, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { gameObject.SendMessageUpwards(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -226,7 +183,6 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return FrameLoop.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, false, null); }
-		public Coroutine StartCoroutine(string methodName, object value) { return StartCoroutine(methodName, true, value); }
 		Coroutine StartCoroutine(string methodName, bool hasValue, object value)
 		{
 			object[] args;
@@ -234,8 +190,6 @@ namespace UnityEngine
 			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			return FrameLoop.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
 		}
-		public void StopCoroutine(IEnumerator routine) { FrameLoop.StopCoroutines(c => c.owner == this && c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { FrameLoop.StopCoroutines(c => c == routine); }
 		public void StopCoroutine(string methodName) { FrameLoop.StopCoroutines(c => c.owner == this && c.methodName == methodName); }
 		public void StopAllCoroutines() { FrameLoop.StopCoroutines(c => c.owner == this); }
 	}
@@ -269,11 +223,9 @@ namespace UnityEngine
 		static Vector3 Divide(Vector3 a, Vector3 b) { return new Vector3(b.x != 0 ? a.x / b.x : 0, b.y != 0 ? a.y / b.y : 0, b.z != 0 ? a.z / b.z : 0); }
 
 		public void Rotate(Vector3 eulerAngles) { localRot = localRot * Quaternion.Euler(eulerAngles); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp) { rotation = Quaternion.LookRotation(worldPosition - position, worldUp); }
 
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-		public Transform root { get { return parentT == null ? this : parentT.root; } }
 		public void SetParent(Transform parent) { SetParent(parent, true); }
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
@@ -325,7 +277,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
 		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done, atEndOfFrame;
@@ -363,8 +314,7 @@ namespace UnityEngine
 	{
 		internal static void Send(GameObject go, string method, bool hasValue, object value, SendMessageOptions options, int direction)
 		{
-			IEnumerable<GameObject> targets = direction > 0 ? go.Subtree(false)
-				: direction < 0 ? Ancestors(go) : new[] { go };
+			IEnumerable<GameObject> targets = direction > 0 ? go.Subtree(false) : new[] { go };
 			bool received = false;
 			foreach (GameObject g in targets.ToArray())
 			{
@@ -382,10 +332,6 @@ namespace UnityEngine
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver! (" + go.name + ")");
-		}
-		static IEnumerable<GameObject> Ancestors(GameObject go)
-		{
-			for (Transform t = go.transform; t != null; t = t.parentT) yield return t.gameObject;
 		}
 
 		internal static object Invoke(object target, MethodInfo m, object[] args)
@@ -540,7 +486,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Write(message); }
-		public static void LogFormat(string format, params object[] args) { Write(string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning: " + message); }
 		public static void LogError(object message) { FrameLoop.Errors.Add(message + ""); Write("Error: " + message); }
 		public static void LogException(Exception exception) { LogError(exception); }

@@ -131,7 +131,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			Coroutine co = new Coroutine { owner = owner, methodName = methodName };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			co.Advance();
@@ -205,7 +205,7 @@ namespace UnityEngine
 		internal static void Reset() { time = deltaTime = smoothDeltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f; frameCount = 0; timeScale = 1f; }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, R = 114 }
+	public enum KeyCode { Escape = 27, R = 114 }
 
 	// a key pressed with FrameLoop.PressKey is down during the next frame only
 	public static class Input
@@ -257,7 +257,7 @@ namespace UnityEngine
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 	}
 
-	// kept in PlayerPrefs.json under persistentDataPath, values tagged with their kind ("i:3", "f:0.5", "s:text")
+	// kept in PlayerPrefs.json under persistentDataPath, values tagged with their kind ("s:text")
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, string> prefs;
@@ -274,14 +274,8 @@ namespace UnityEngine
 		static string Get(string key, string kind) { string v; return Prefs.TryGetValue(key, out v) && v.StartsWith(kind) ? v.Substring(2) : null; }
 		static void Set(string key, string kind, string value) { Prefs[key] = kind + value; Save(); }
 
-		public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, "i:"); return v != null ? int.Parse(v) : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { string v = Get(key, "f:"); return v != null ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, "s:") ?? defaultValue; }
-		public static void SetInt(string key, int value) { Set(key, "i:", value.ToString()); }
-		public static void SetFloat(string key, float value) { Set(key, "f:", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, "s:", value); }
-		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
 		public static void Save() { if (prefs != null) File.WriteAllText(FilePath, JsonSerializer.Serialize(prefs)); }
 		internal static void Reset() { prefs = null; }
 	}

@@ -19,12 +19,10 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; }
-		public byte[] bytes { get; internal set; }
 	}
 
 	public static class Resources
 	{
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		// views give the loaded template (not in the scene: Instantiate it), texts a TextAsset, art a blank asset
 		public static Object Load(string path, Type type)
@@ -63,7 +61,7 @@ namespace UnityEngine
 				string file = new[] { ".txt", ".json", ".csv", ".bytes", "" }.Select(e => Path.Combine(Root, path + e)).FirstOrDefault(File.Exists);
 				if (file == null) return null;
 				byte[] bytes = File.ReadAllBytes(file);
-				return new TextAsset { name = Path.GetFileName(path), bytes = bytes, text = Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF') };
+				return new TextAsset { name = Path.GetFileName(path), text = Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF') };
 			});
 		}
 
@@ -288,15 +286,12 @@ namespace UnityEngine
 	public class WWW
 	{
 		public readonly string url;
-		public string text { get; private set; }
 		public byte[] bytes { get; private set; }
-		public string error { get; private set; }
-		public bool isDone { get { return true; } }
 		public WWW(string url)
 		{
 			this.url = url;
-			try { bytes = File.ReadAllBytes(url.StartsWith("file:") ? new Uri(url).LocalPath : url); text = Encoding.UTF8.GetString(bytes); }
-			catch (Exception e) { error = e.Message; bytes = new byte[0]; text = ""; }
+			try { bytes = File.ReadAllBytes(url.StartsWith("file:") ? new Uri(url).LocalPath : url); }
+			catch (Exception) { bytes = new byte[0]; }
 		}
 		// the size is read from a PNG header; the pixels are not decoded
 		public Texture2D texture
