@@ -1,6 +1,7 @@
 // Stand-in for PlayMaker (HutongGames.PlayMaker): a small working state machine built from data
 // (states with actions and event transitions, global transitions, FINISHED), the Fsm variable types,
-// FsmTime, the action attributes, and the built-in SendMessage action that graphs use to call the game.
+// FsmTime, the action attributes, and the built-in actions that graphs use to call the game (SendMessage, and
+// CallMethodSwitch to branch on a method's result).
 // In a view: {"type":"PlayMakerFSM","startState":"idle","states":[{"name":"idle","transitions":[{"eventName":"GO",
 // "toState":"run"}],"actions":[{"type":"SendMessage","methodName":"Go"}]}],"globalTransitions":[...]}; an action's
 // Reset() gives its defaults, the view's values (Fsm types from plain JSON values) go over them.
@@ -368,6 +369,37 @@ namespace HutongGames.PlayMaker.Actions
 			else if (argument.IsNone) go.SendMessage(methodName.Value);
 			else go.SendMessage(methodName.Value, argument.GetValue());
 			Finish();
+		}
+	}
+
+	// PlayMaker's Call Method (storing the result) followed by Int Switch / Bool Test, in one action: calls a
+	// method of the owner's scripts and sends the event at the index of its result (an int; a bool: false 0, true 1).
+	[ActionCategory(ActionCategory.ScriptControl)]
+	public class CallMethodSwitch : FsmStateAction
+	{
+		[RequiredField]
+		public string methodName;
+		public FsmEvent[] sendEvent;
+
+		public override void Reset()
+		{
+			methodName = string.Empty;
+			sendEvent = new FsmEvent[0];
+		}
+
+		public override void OnEnter()
+		{
+			Finish();
+			foreach (MonoBehaviour behaviour in Owner.GetComponents<MonoBehaviour>())
+			{
+				System.Reflection.MethodInfo method = behaviour.GetType().GetMethod(methodName, new System.Type[0]);
+				if (method == null) continue;
+				object result = method.Invoke(behaviour, null);
+				int index = result is bool ? ((bool)result ? 1 : 0) : (int)result;
+				if (index < sendEvent.Length) Fsm.Event(sendEvent[index]);
+				return;
+			}
+			Debug.LogError("CallMethodSwitch: no method " + methodName);
 		}
 	}
 }
