@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 public static class HostProgram
 {
@@ -60,6 +61,15 @@ public static class HostProgram
 			}
 			FrameLoop.Step(FrameTime);
 			break;
+		case "drag":
+			// the event system's drag and drop: begin on the first object, drop on the second, end on the first
+			GameObject source = GameObject.Find(words[1]), drop = GameObject.Find(words[2]);
+			PointerEventData pointer = new PointerEventData { pointerDrag = source };
+			foreach (IBeginDragHandler h in source.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(pointer);
+			foreach (IDropHandler h in drop.GetComponents<IDropHandler>()) h.OnDrop(pointer);
+			foreach (IEndDragHandler h in source.GetComponents<IEndDragHandler>()) h.OnEndDrag(pointer);
+			FrameLoop.Step(FrameTime);
+			break;
 		case "show":
 			GameObject root = words.Length > 1 ? GameObject.Find(words[1]) : null;
 			if (words.Length > 1 && root == null) output.WriteLine("no active object " + words[1]);
@@ -68,7 +78,7 @@ public static class HostProgram
 			}
 			break;
 		default:
-			output.WriteLine("commands: send <object> <Method> [arg], fsm <EVENT>, key <KeyCode>, wait <seconds>, show [object], quit");
+			output.WriteLine("commands: send <object> <Method> [arg], fsm <EVENT>, key <KeyCode>, drag <object> <object>, wait <seconds>, show [object], quit");
 			break;
 		}
 		return true;

@@ -1,6 +1,5 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 // Job 7: the party screen (items, dismissal), the formation and the skill upgrade, on typed input.
@@ -11,12 +10,12 @@ public class PartyTests : StartTest
 
 	void Town()
 	{
-		Type("fsm START");
-		Type("wait 1");
 		user = DataClass.Instance.userData;
-		user.charData.Clear(); user.inventory.Clear(); user.townData = new TownData(); // TEMP: EngineTest gives every test the first test's persistentDataPath
 		user.SetMainCharacter("knight", new ObscuredInt[3]);
 		hero = user.charData[0];
+		user.SetFlag("townIntro", 1); // the first-visit intro already seen
+		Type("fsm START");
+		Type("wait 0.5");
 	}
 
 	ItemData Give(string id)
@@ -31,17 +30,6 @@ public class PartyTests : StartTest
 		CharData member = new CharData(CharOriginalData.dict[id], 0, 0);
 		Mercenary.JoinParty(member);
 		return member;
-	}
-
-	// what Unity's event system does for a drag from one slot released over another
-	static void Drag(string from, string to)
-	{
-		GameObject source = GameObject.Find(from), target = GameObject.Find(to);
-		PointerEventData e = new PointerEventData { pointerDrag = source };
-		foreach (IBeginDragHandler h in source.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(e);
-		foreach (IDropHandler h in target.GetComponents<IDropHandler>()) h.OnDrop(e);
-		foreach (IEndDragHandler h in source.GetComponents<IEndDragHandler>()) h.OnEndDrag(e);
-		FrameLoop.Step(HostProgram.FrameTime);
 	}
 
 	[Fact]
@@ -77,7 +65,7 @@ public class PartyTests : StartTest
 		hero.CurrentHp = 10;
 		Type("send GameControl StartupObject partyInfo");
 
-		Drag("partyInfo/inventory/inv0", "partyInfo/atkItem");
+		Type("drag partyInfo/inventory/inv0 partyInfo/atkItem");
 		Assert.Same(sword, hero.atkItem);
 		Assert.True((int)hero.finalStat.atk > (int)hero.stat.atk + sword.val); // a sword in a swordsman's hand
 
@@ -104,16 +92,22 @@ public class PartyTests : StartTest
 	{
 		Town();
 		CharData archer = Hire("archer");
+		Type("fsm TOWER01");
+		Type("wait 0.5");
+		FloorBelt belt = Object.FindObjectOfType<FloorBelt>();
+		Assert.Same(hero, belt.skillSlot[0].charData);
 		Type("send GameControl StartupObject partyFormation");
 		Assert.Equal(1, archer.formationPos);
 
-		Drag("partyFormation/slot0", "partyFormation/slot1");
+		Type("drag partyFormation/slot0 partyFormation/slot1");
 		Assert.Equal(1, hero.formationPos);
 		Assert.Equal(0, archer.formationPos);
 		Assert.Equal(new[] { archer, hero }, user.GetFullParty());
 		Assert.Same(archer, GameObject.Find("partyFormation/slot0").GetComponent<CharFormationSlot>().charData);
+		Assert.Same(archer, belt.skillSlot[0].charData);
+		Assert.Same(hero, belt.skillSlot[1].charData);
 
-		Drag("partyFormation/slot1", "partyFormation/slot3");
+		Type("drag partyFormation/slot1 partyFormation/slot3");
 		Assert.Equal(3, hero.formationPos);
 		Assert.Same(hero, GameObject.Find("partyFormation/slot3").GetComponent<CharFormationSlot>().charData);
 	}

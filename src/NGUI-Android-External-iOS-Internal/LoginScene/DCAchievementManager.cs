@@ -19,12 +19,6 @@ public class DCAchievementEntity
 		if (currentStep < goalStep) return;
 
 		isComplete = true;
-		isHidden = false;
-		if (!string.IsNullOrEmpty(chainedAcheveGPG))
-		{
-			DCAchievementEntity chained = DCAchievementManager.Instance.GetAchieveEntity(chainedAcheveGPG);
-			if (chained != null) chained.isHidden = false;
-		}
 	}
 }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 public class MusicManager : MonoBehaviour
 {
 	static MusicManager instance;
-	static float volume = 1f;
+	public static float masterVolume = 1f;
 
 	AudioSource source;
 	AudioClip nextClip;
@@ -11,12 +11,6 @@ public class MusicManager : MonoBehaviour
 	float fadeInTime;
 	float fade = 1f;
 	bool fadingOut;
-
-	public static float masterVolume
-	{
-		get { return volume; }
-		set { volume = value; }
-	}
 
 	public static void play(AudioClip clip, float fadeOut, float fadeIn)
 	{
@@ -61,6 +55,6 @@ public class MusicManager : MonoBehaviour
 			fade = Mathf.Min(1f, fade + dt / fadeInTime);
 		}
 		float setting = SettingData.Instance == null ? 1f : (SettingData.Instance.data.enableMusic ? SettingData.Instance.data.musicVolume : 0f);
-		source.volume = volume * fade * setting;
+		source.volume = masterVolume * fade * setting;
 	}
 }

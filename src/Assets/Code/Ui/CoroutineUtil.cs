@@ -3,12 +3,12 @@ using System.Collections;
 
 public static class CoroutineUtil
 {
-	public static IEnumerator WaitForRealSeconds(float time)
-	{
-		float end = Time.realtimeSinceStartup + time;
-		while (Time.realtimeSinceStartup < end)
-		{
-			yield return null;
-		}
-	}
+    public static IEnumerator WaitForRealSeconds(float time)
+    {
+        float end = Time.realtimeSinceStartup + time;
+        while (Time.realtimeSinceStartup < end)
+        {
+            yield return null;
+        }
+    }
 }

@@ -44,7 +44,6 @@ public static class DCFileManager
 			using (FileStream stream = File.OpenRead(path))
 			{
 				DCFileData data = (DCFileData)new BinaryFormatter().Deserialize(stream);
-				data.readTime = DateTime.Now;
 				files[name] = data;
 				return data;
 			}
@@ -59,7 +58,6 @@ public static class DCFileManager
 	public static void saveFileData(string name)
 	{
 		DCFileData data = getFileData(name);
-		data.writeTime = DateTime.Now;
 		Directory.CreateDirectory(Application.persistentDataPath);
 		using (FileStream stream = File.Create(getFilePath(name)))
 		{

@@ -33,11 +33,8 @@ public class SalaryTimer : MonoBehaviour
 
 	void Update()
 	{
-		if (DataClass.Instance == null || GameControl.Instance == null || Time.realtimeSinceStartup < updateTime) return;
+		if (Time.realtimeSinceStartup < updateTime || string.IsNullOrEmpty(DataClass.Instance.userData.currentJob)) return;
 		updateTime = Time.realtimeSinceStartup + updateInterval;
-
-		UserData data = DataClass.Instance.userData;
-		if (data == null || string.IsNullOrEmpty(data.currentJob) || data.lastSalaryTime == 0) return;
 
 		if (GetTimerProgress() < 1f)
 		{

@@ -2,17 +2,12 @@ using UnityEngine;
 using System;
 
 public class DialogueSimple : DCAnimateClose {
-	string noSound;
-	string yesSound;
-	bool keepObject;
-	
 	System.Action<int> selectAction;
 	
 	void OnEnable()
 	{
 		DCUtility.soundPop(this.gameObject, "pop");
 		GameControl.activeDialogue = this.gameObject;
-		noSound = yesSound = "click";
 	}
 	
 	void OnDisable()
@@ -20,26 +15,19 @@ public class DialogueSimple : DCAnimateClose {
 		GameControl.activeDialogue = null;
 	}
 	
-	// keep : true -> quit (scene object kept for reuse), false -> kill (instanced prefab)
-	public void Init(System.Action<int> handler, bool keep,
-		string yesSoundName = "", string noSoundName = "")
+	public void Init(System.Action<int> handler, bool keep)
 	{
 		selectAction = handler;
-		keepObject = keep;
-		
-		if(!string.IsNullOrEmpty(yesSoundName))	yesSound = yesSoundName;
-		if(!string.IsNullOrEmpty(noSoundName))	noSound = noSoundName;
 	}
 	
-	public void ButtonActSelect(int selectOption)
+	public virtual void ButtonActSelect(int selectOption)
 	{
 		if(isQuit || isKill) return;
 		
-		DCUtility.soundPopAtOrigin(selectOption == 0 ? yesSound : noSound );
+		DCUtility.soundPopAtOrigin("click");
 		
 		if(selectAction != null) selectAction(selectOption);
 		
-		if(keepObject)	GameObjectProvider.Instance.QuitObject(this.gameObject);
-		else			GameObjectProvider.Instance.KillObject(this.gameObject);
+		GameObjectProvider.Instance.KillObject(this.gameObject);
 	}
 }
