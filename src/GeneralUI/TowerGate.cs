@@ -1,7 +1,6 @@
 using UnityEngine;
 
-// A tower's entrance in the town: the floor select with the tower's data (new before the first visit),
-// or the unlock dialogue while its conditions are not met.
+// A tower's entrance in the town: the floor select, or the unlock dialogue while it is locked.
 public class TowerGate : MonoBehaviour {
     public string towerId;
 

@@ -26,12 +26,7 @@ public static class DCFileManager
 	public static DCFileData getFileData(string name)
 	{
 		DCFileData data;
-		if (!files.TryGetValue(name, out data))
-		{
-			data = loadFileData(name);
-			if (data == null) data = new DCFileData(name);
-			files[name] = data;
-		}
+		if (!files.TryGetValue(name, out data)) files[name] = data = loadFileData(name) ?? new DCFileData(name);
 		return data;
 	}
 

@@ -33,7 +33,6 @@ public class GameObjectProvider : MonoBehaviour
 		GameObject obj;
 		if (objectStock.TryGetValue(name, out obj) && obj != null) return obj;
 
-		obj = null;
 		for (int i = 0; i < anchorTags.Length && obj == null; i++)
 		{
 			GameObject anchor = GameObject.FindGameObjectWithTag(anchorTags[i]);

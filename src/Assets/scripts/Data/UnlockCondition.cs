@@ -14,7 +14,7 @@ public class UnlockCondition {
 		}
 		UserData ud = DataClass.Instance.userData;
 		foreach (DCStringIntPair cond in unlockCond) {
-			TowerData tower = ud.towerData == null ? null : ud.towerData.Find(t => (string)t.id == cond.key);
+			TowerData tower = ud.towerData.Find(t => t.id == cond.key);
 			if ((tower != null ? (int)tower.maxFloor + 1 : ud.GetFlag(cond.key)) < cond.val) {
 				return false;
 			}

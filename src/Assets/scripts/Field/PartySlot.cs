@@ -202,7 +202,7 @@ public class PartySlot : MonoBehaviour
 		charData.Exp += exp;
 	}
 
-	public void GetDamage(int damage, int damageType, MobSlot slot)
+	public void GetDamage(int damage = 0, int damageType = 0, MobSlot slot = null)
 	{
 		if(GameControl.Instance.fsm.ActiveStateName != "battle" && GameControl.Instance.fsm.ActiveStateName != "interview")
 		{
