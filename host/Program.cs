@@ -19,6 +19,7 @@ public static class HostProgram
 		while ((line = Console.ReadLine()) != null) {
 			if (!Command(line, Console.Out) || FrameLoop.QuitRequested) break;
 		}
+		Application.Quit();
 	}
 
 	public static void Start()
