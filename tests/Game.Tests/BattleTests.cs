@@ -111,7 +111,8 @@ public class BattleTests : StartTest
 		Type("wait 3");
 		Assert.Equal(gold - 100 + 100, User.GoldNum);
 
-		Type("send GameControl StartupObject playerInfo");
+		Type("send topUI ButtonActParty");
+		Type("send partyPages TabSelect 2");
 		Assert.Contains("job: <color=yellow>Job : Town Guard </color>", Screen());
 	}
 

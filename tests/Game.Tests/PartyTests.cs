@@ -33,13 +33,49 @@ public class PartyTests : StartTest
 	}
 
 	[Fact]
+	public void TheCampDrawsItsRosterWhenItsTimeHasPassedAndHiresForGoldUntilThePartyIsFull()
+	{
+		Town();
+		Type("send town TabSelect 2");
+		CharData first = user.townData.mercCharData[0];
+		int cost = first.GetHireCost().amount;
+		Assert.Equal(4, user.townData.mercCharData.Count);
+		Assert.Contains("cost: " + cost.ToString("N0"), Type("show mercenary/slot0"));
+		Type("send mercenary/slot0 ButtonActSelectThis");
+		Assert.Contains("Not enough gold", Type("show dlg"));
+		Type("send dlg ButtonActSelect 1");
+		Assert.Equal(new[] { hero }, user.charData);
+
+		user.GoldNum = cost + 100000;
+		Type("send mercenary/slot0 ButtonActSelectThis");
+		Assert.Equal(new[] { hero, first }, user.charData);
+		Assert.Equal(100000, user.GoldNum);
+		Assert.Contains("lv: " + (first.Level + 1), Type("show topUI/char1"));
+		Type("send mercenary/slot0 ButtonActSelectThis");
+		Type("send mercenary/slot0 ButtonActSelectThis");
+		Type("send mercenary/slot0 ButtonActSelectThis");
+		Assert.Equal(4, user.charData.Count);
+		Assert.Single(user.townData.mercCharData);
+		Assert.Contains("Your party is full.", Screen());
+
+		Type("send town TabSelect 0");
+		Type("send town TabSelect 2");
+		Assert.Single(user.townData.mercCharData);
+		user.townData.nextMercUpdateTime = System.DateTime.Now.ToOADate();
+		Type("send town TabSelect 0");
+		Type("send town TabSelect 2");
+		Assert.Equal(4, user.townData.mercCharData.Count);
+	}
+
+	[Fact]
 	public void EquippingArmourFromThePartyScreenRaisesTheFinalDefence()
 	{
 		Town();
 		ItemData armour = Give("armor01");
-		Type("send GameControl StartupObject shopInventory");
+		Type("send town TabSelect 1");
+		Type("send town TabSelect 0");
 		Assert.Contains("count: 1/10", Type("show shopInventory/inventory/count"));
-		Type("send GameControl StartupObject partyInfo");
+		Type("send topUI ButtonActParty");
 		Assert.Contains("def: " + (int)hero.stat.def + "\n", Screen());
 
 		Type("send partyInfo/inventory/inv0 ButtonActSelectThis");
@@ -52,7 +88,7 @@ public class PartyTests : StartTest
 		Assert.Contains("def: " + ((int)hero.stat.def + armour.val) + "\n", screen);
 		Assert.Contains("bonus: (+" + armour.val + ")", screen);
 		Assert.DoesNotContain("itemDetail", Screen());
-		Type("send GameControl QuitObject partyInfo");
+		Type("send topUI ButtonActParty");
 		Assert.Contains("count: 0/10", Type("show shopInventory/inventory/count"));
 	}
 
@@ -63,7 +99,7 @@ public class PartyTests : StartTest
 		ItemData sword = Give("sword01"), potion = Give("potion01");
 		potion.overlapCount = 2;
 		hero.CurrentHp = 10;
-		Type("send GameControl StartupObject partyInfo");
+		Type("send topUI ButtonActParty");
 
 		Type("drag partyInfo/inventory/inv0 partyInfo/atkItem");
 		Assert.Same(sword, hero.atkItem);
@@ -96,7 +132,9 @@ public class PartyTests : StartTest
 		Type("wait 0.5");
 		FloorBelt belt = Object.FindObjectOfType<FloorBelt>();
 		Assert.Same(hero, belt.skillSlot[0].charData);
-		Type("send GameControl StartupObject partyFormation");
+		Type("send topUI ButtonActParty");
+		Type("send partyPages TabSelect 1");
+		Assert.DoesNotContain("partyInfo", Screen());
 		Assert.Equal(1, archer.formationPos);
 
 		Type("drag partyFormation/slot0 partyFormation/slot1");
@@ -119,7 +157,7 @@ public class PartyTests : StartTest
 		DCCost cost = DataClass.Instance.appData.GetSkillUpgradeCost(0);
 		hero.SkillExp = 1000;
 		user.GoldNum = cost.amount - 1;
-		Type("send GameControl StartupObject partyInfo");
+		Type("send topUI ButtonActParty");
 		Type("send partyInfo/char/skill ButtonAct_Self");
 
 		Type("send skillDesc ButtonActUpgrade");
@@ -145,7 +183,7 @@ public class PartyTests : StartTest
 	{
 		Town();
 		CharData archer = Hire("archer");
-		Type("send GameControl StartupObject partyInfo");
+		Type("send topUI ButtonActParty");
 		Type("send partyInfo ButtonActNext");
 		Assert.Contains("page: 2/2", Type("show partyInfo/page"));
 		Type("send partyInfo ButtonActFireChar");
@@ -155,7 +193,8 @@ public class PartyTests : StartTest
 		Assert.Equal(new[] { hero }, user.charData);
 		Assert.Contains("The member went back to the mercenary guild.", Type("show dlgNoTitle"));
 		Type("send dlgNoTitle ButtonActSelect 0");
-		Type("send GameControl StartupObject mercenaryWaitRoom");
+		Type("send town TabSelect 2");
+		Type("send camp TabSelect 1");
 		string room = Type("show mercenaryWaitRoom");
 		Assert.Contains("capacity: 1/3", room);
 		Assert.Contains("name: Archer", room);

@@ -16,7 +16,7 @@ public class ItemInventory : MonoBehaviour {
         UserData userData = DataClass.Instance.userData;
         for (int i = 0; i < itemSlot.Length; ++i)
             itemSlot[i].Init(i < userData.inventory.Count ? userData.inventory[i] : null);
-        if (countText != null)
+        if (countText != null && userData.charData.Count > 0)
             countText.text = string.Format("{0}/{1}", userData.inventory.Count, userData.charData[0].GetBurdenLimit());
     }
 }

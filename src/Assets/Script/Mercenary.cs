@@ -10,6 +10,7 @@ public class Mercenary : MonoBehaviour {
     {
         if (DataClass.Instance == null)
             return;
+        DataClass.Instance.userData.townData.UpdateMercCharData();
         Refresh();
     }
 

@@ -39,6 +39,8 @@ public class AppData {
 	public DCCost bossReward;
 	public DCCost devilkingReward;
 	public DCCost adFreeDiaReward;
+	public int[] mercCharLevel;
+	public ObscuredInt mercUpdateMinute;
 	public DiaItemData[] diaItemData;
 
 	public float GetSpcBonus(int level) {

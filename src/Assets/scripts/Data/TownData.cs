@@ -56,6 +56,19 @@ public class TownData {
 		return new DCCost(DCCostType.gold, Mathf.FloorToInt(DataClass.Instance.appData.templeInvestCostAtLevel.Evaluate(TempleLevel)));
 	}
 
+	// the camp's roster is drawn anew once its time has passed (so also on a new game)
+	public void UpdateMercCharData() {
+		AppData appData = DataClass.Instance.appData;
+		if (System.DateTime.Now.ToOADate() < nextMercUpdateTime)
+			return;
+		List<CharOriginalData> originals = new List<CharOriginalData>(CharOriginalData.dict.Values);
+		mercCharData.Clear();
+		foreach (int level in appData.mercCharLevel)
+			mercCharData.Add(new CharData(originals[Random.Range(0, originals.Count)], level, 0, true));
+		lastMercUpdateTime = System.DateTime.Now.ToOADate();
+		nextMercUpdateTime = System.DateTime.Now.AddMinutes(appData.mercUpdateMinute).ToOADate();
+	}
+
 	public int GetMercWaitRoomCapacity() {
 		return 3 + MercLevel;
 	}
