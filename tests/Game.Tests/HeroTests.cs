@@ -145,6 +145,8 @@ public class HeroTests : StartTest
 		User.GoldNum = 1234;
 		User.charData[0].level = 3;
 		User.charData[0].exp = 20;
+		CharData hero = User.charData[0];
+		hero.spcLevel = 1; hero.spcExp = 2; hero.skillLevel = 3; hero.skillExp = 4; hero.skillPassiveLevel = 5; hero.skillPassiveExp = 6;
 		User.inventory.Add(new ItemData(ItemOriginalData.dict["sword01"], 2, ItemGradeType.Rare));
 		User.charData[0].atkItem = new ItemData(ItemOriginalData.dict["sword01"], 1, ItemGradeType.Magic);
 		User.charData[0].defItem = new ItemData(ItemOriginalData.dict["armor01"], 1, ItemGradeType.Common);
@@ -161,6 +163,8 @@ public class HeroTests : StartTest
 		Restart(Application.persistentDataPath);
 		Assert.Equal(saved, Saved());
 		Assert.Equal(3, User.charData[0].Level);
+		hero = User.charData[0];
+		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, new[] { hero.SpcLevel, hero.SpcExp, hero.SkillLevel, hero.SkillExp, hero.SkillPassiveLevel, hero.SkillPassiveExp });
 		Assert.Equal(SkillType.WeaponMaster, User.charData[0].stat.skillPassive);
 		Assert.Equal(0.8f, (float)User.charData[0].stat.blockFactor);
 		Assert.Null(GameObject.Find("levelUp"));
