@@ -119,7 +119,7 @@ public class PartyTests : StartTest
 		DCCost cost = DataClass.Instance.appData.GetSkillUpgradeCost(0);
 		hero.SkillExp = 1000;
 		user.GoldNum = cost.amount - 1;
-		Type("send GameControl StartupObject partyInfo");
+		Type("send topUI ButtonActParty");
 		Type("send partyInfo/char/skill ButtonAct_Self");
 
 		Type("send skillDesc ButtonActUpgrade");
@@ -134,6 +134,7 @@ public class PartyTests : StartTest
 		Assert.Equal(0, hero.SkillExp);
 		Assert.Equal(5, user.GoldNum);
 		Assert.Contains("(2 Lv)", Type("show skillDesc"));
+		Assert.Contains("lv: 2", Type("show partyInfo/char/skill")); // the party screen behind shows it too
 
 		user.GoldNum = 100000;
 		Type("send skillDesc ButtonActUpgrade");

@@ -79,6 +79,7 @@ public class SkillPassiveDesc : DCAnimateClose
 			foreach (Transform child in parent)
 				Destroy(child.gameObject);
 		Init(charData);
+		GameObjectProvider.Instance.GetObject("partyInfo").SendMessage("Refresh", SendMessageOptions.DontRequireReceiver);
 	}
 	
 	private void	UpdateNextLevelDesc()

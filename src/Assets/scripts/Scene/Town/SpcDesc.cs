@@ -82,6 +82,7 @@ public class SpcDesc : DCAnimateClose
 		charData.SpcExp = 0;
 		charData.UpdateFinalStat();
 		Init(charData);
+		GameObjectProvider.Instance.GetObject("partyInfo").SendMessage("Refresh", SendMessageOptions.DontRequireReceiver);
 	}
 
 	private void	UpdateNextLevelDesc()
