@@ -248,7 +248,9 @@ public class HeroTests : StartTest
 		Type("send dlgQuickResurrect ButtonActSelect 1");
 
 		Assert.Equal("lose", State);
-		Assert.Contains("name: Knight - <color=yellow>(Jobless)</color>", Type("show playerDie"));
+		string screen = Type("show playerDie");
+		Assert.Contains("name: Knight - <color=yellow>(Jobless)</color>", screen);
+		Assert.Contains("label: Continue", screen); // its way on, pressed with fsm NEXT
 		Assert.Equal("town", User.playerPos);
 		Type("fsm NEXT");
 		Type("wait 1");
