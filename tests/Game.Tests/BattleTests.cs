@@ -36,6 +36,7 @@ public class BattleTests : StartTest
 	public void ABattleWonByTapsGivesItsRewardsAndLeadsBackToTheFloor()
 	{
 		StartInTown();
+		User.charData[0].exp = (int)DataClass.Instance.appData.reqExpAtLevel.Evaluate(0); // the next exp raises the leader's level
 		WalkIntoMob("goblin");
 		Assert.Equal("battle", Fsm.ActiveStateName);
 		Assert.Contains("mob0", Screen());
@@ -50,6 +51,7 @@ public class BattleTests : StartTest
 		Assert.True(User.GoldNum > gold);
 		Assert.Equal(1, (int)User.gameRecord.totalKillNum0);
 		Assert.Contains("exp: EXP", Screen());
+		Assert.Contains("label: Level up!", Type("show levelUp"));
 		Assert.DoesNotContain("tapTip", Screen());
 		Type("wait 2");
 		Assert.Equal("tower", Fsm.ActiveStateName);
