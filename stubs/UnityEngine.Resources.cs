@@ -65,7 +65,7 @@ namespace UnityEngine
 			});
 		}
 
-		// a blank asset (Sprite, Texture2D, AudioClip, Material...) with that name
+		// a blank asset (Sprite, Texture2D, AudioClip, Material...) with that name; blank art is 256 x 256 pixels
 		internal static Object Asset(Type type, string name)
 		{
 			return Cached("asset:" + type.FullName + ":" + name, () =>
@@ -73,6 +73,8 @@ namespace UnityEngine
 				ConstructorInfo c = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).OrderBy(x => x.GetParameters().Length).First();
 				Object o = (Object)c.Invoke(c.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
 				o.name = name;
+				if (o is Texture) ((Texture)o).width = ((Texture)o).height = 256;
+				if (o is Sprite) ((Sprite)o).rect = new Rect(0, 0, 256, 256);
 				return o;
 			});
 		}

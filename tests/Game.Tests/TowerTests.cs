@@ -98,7 +98,9 @@ public class TowerTests : StartTest
 		StepOnto(FloorTileType.Empty);
 		Assert.Equal("emptyField", Fsm.ActiveStateName);
 		Assert.True(GameObject.Find("field-tower01") != null);
-		Type("wait 1");
+		Type("wait 0.2");
+		Assert.True(GameObject.Find("field-tower01/bg").transform.localPosition.x < 0f); // the background scrolls as the party walks
+		Type("wait 0.8");
 
 		Assert.Equal("tower", Fsm.ActiveStateName);
 		Assert.Equal(19, (int)Tower.playerPos);
