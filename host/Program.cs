@@ -41,15 +41,15 @@ public static class HostProgram
 		case "wait":
 			FrameLoop.Run(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : FrameTime, FrameTime);
 			break;
-		case "key":
+		case "key" when words.Length > 1:
 			FrameLoop.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
 			FrameLoop.Step(FrameTime);
 			break;
-		case "fsm":
+		case "fsm" when words.Length > 1:
 			GameObject.FindGameObjectWithTag("StartScene").GetComponent<PlayMakerFSM>().SendEvent(words[1]);
 			FrameLoop.Step(FrameTime);
 			break;
-		case "send":
+		case "send" when words.Length > 2:
 			GameObject target = GameObject.Find(words[1]);
 			if (target == null) {
 				output.WriteLine("no active object " + words[1]);
@@ -62,7 +62,7 @@ public static class HostProgram
 			}
 			FrameLoop.Step(FrameTime);
 			break;
-		case "drag":
+		case "drag" when words.Length > 2:
 			// the event system's drag and drop: begin on the first object, drop on the second, end on the first
 			GameObject source = GameObject.Find(words[1]), drop = GameObject.Find(words[2]);
 			PointerEventData pointer = new PointerEventData { pointerDrag = source };

@@ -31,6 +31,7 @@ public class StartTests : StartTest
 	{
 		Assert.Contains("Intro", Screen());
 		Assert.Equal("intro", Fsm.ActiveStateName);
+		Assert.Contains("commands:", Type("send")); // a short command prints the list, as an unknown one does
 		Assert.True(TowerOriginalData.dict.ContainsKey("tower01"));
 		Assert.Equal((int)DataClass.Instance.appData.miniumStartGold, DataClass.Instance.userData.GoldNum);
 
