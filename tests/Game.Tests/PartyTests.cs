@@ -172,6 +172,7 @@ public class PartyTests : StartTest
 		Assert.Equal(0, hero.SkillExp);
 		Assert.Equal(5, user.GoldNum);
 		Assert.Contains("(2 Lv)", Type("show skillDesc"));
+		Assert.Contains("lv: 2", Type("show partyInfo/char/skill")); // the party screen behind shows it too
 
 		user.GoldNum = 100000;
 		Type("send skillDesc ButtonActUpgrade");
