@@ -1,6 +1,7 @@
 // Stand-in for NGUI's Localization: strings of the current language from the game's csv text asset
 // Resources/Localization (first line "KEY,English,Korean,..."; language names are compared lower-case),
 // the key itself when missing; changing the language saves it and sends OnLocalize to every root object.
+// UILocalize: a view's Text showing the string of its key.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -96,4 +97,13 @@ public class Localization
 		if (cell.Length > 0 || row.Count > 0) { row.Add(cell.ToString().Replace("\\n", "\n")); rows.Add(row); }
 		return rows;
 	}
+}
+
+// NGUI's UILocalize: the Text of its object shows its key's string, set when enabled and when the language changes
+public class UILocalize : MonoBehaviour
+{
+	public string key;
+
+	void OnEnable() { OnLocalize(); }
+	void OnLocalize() { GetComponent<UnityEngine.UI.Text>().text = Localization.Get(key); }
 }

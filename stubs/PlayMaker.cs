@@ -1,7 +1,7 @@
 // Stand-in for PlayMaker (HutongGames.PlayMaker): a small working state machine built from data
 // (states with actions and event transitions, global transitions, FINISHED), the Fsm variable types,
-// FsmTime, the action attributes, and the built-in actions that graphs use to call the game (SendMessage, and
-// CallMethodSwitch to branch on a method's result).
+// FsmTime, the action attributes, and the built-in actions that graphs use to call the game (SendMessage,
+// CallStaticMethod, and CallMethodSwitch to branch on a method's result).
 // In a view: {"type":"PlayMakerFSM","startState":"idle","states":[{"name":"idle","transitions":[{"eventName":"GO",
 // "toState":"run"}],"actions":[{"type":"SendMessage","methodName":"Go"}]}],"globalTransitions":[...]}; an action's
 // Reset() gives its defaults, the view's values (Fsm types from plain JSON values) go over them.
@@ -368,6 +368,31 @@ namespace HutongGames.PlayMaker.Actions
 			if (go == null) Debug.LogError("SendMessage: no active game object " + gameObject.Value);
 			else if (argument.IsNone) go.SendMessage(methodName.Value);
 			else go.SendMessage(methodName.Value, argument.GetValue());
+			Finish();
+		}
+	}
+
+	[ActionCategory(ActionCategory.ScriptControl)]
+	[Tooltip("Calls a static method of a class found by name, then finishes.")]
+	public class CallStaticMethod : FsmStateAction
+	{
+		[RequiredField]
+		public FsmString className;
+		[RequiredField]
+		public FsmString methodName;
+
+		public override void Reset()
+		{
+			className = "";
+			methodName = "";
+		}
+
+		public override void OnEnter()
+		{
+			Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className.Value)).FirstOrDefault(t => t != null);
+			MethodInfo method = type == null ? null : type.GetMethod(methodName.Value, BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
+			if (method == null) Debug.LogError("CallStaticMethod: no method " + className.Value + "." + methodName.Value);
+			else method.Invoke(null, null);
 			Finish();
 		}
 	}

@@ -1,7 +1,8 @@
 // Stand-ins for the device services that are not rebuilt: Unity Ads (UnityAdsHelper), banners (AdManager),
 // Google Play billing (BillingManager, PurchaseHandler), analytics (GPAnalyticsManager), native dialogs
-// (AndroidMessage). Nothing here pays or shows a real ad: an ad is ready and watched, or a purchase paid,
-// only when a test's own call (TestSetAd, TestPay) says so. Answers arrive on a later frame, as from a device.
+// (AndroidMessage). An ad is ready and reported watched when shown (no real ad plays); a test's own call
+// (TestSetAd) may make it unready or failed. Nothing pays a purchase unless a test's own call (TestPay) says so.
+// Answers arrive on a later frame, as from a device.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -37,7 +38,7 @@ public static class UnityAdsHelper
 
 	public static readonly AdEvent OnADFinished = new AdEvent();
 	public static readonly AdEvent OnADFailed = new AdEvent();
-	static bool ready, watched;
+	static bool ready = true, watched = true;
 
 	public static void TestSetAd(bool isReady, bool isWatched) { ready = isReady; watched = isWatched; }
 

@@ -97,13 +97,11 @@ public class CreditTests : StartTest
 	{
 		OpenCredit();
 		Assert.Equal("2", TextOf("credit/freeDia/reward/amount"));
-		Assert.Null(GameObject.Find("credit/freeDia/getButton"));
-		UnityAdsHelper.TestSetAd(true, true);
-		Type("wait 0.1");
 		Assert.Equal(TimerState.Complete, ADFreeDiaTimer.Instance.state);
 		Assert.NotNull(GameObject.Find("credit/freeDia/getButton"));
 
 		Type("send credit/freeDia ButtonAct_FreeDiaGet");
+		Assert.Contains("message: Watch an ad to get free dia?", Type("show dlgAdView"));
 		Type("send dlgAdView ButtonActSelect 0");
 		Type("wait 0.1");
 		Assert.Equal(2, User.DiaNum);
@@ -136,8 +134,6 @@ public class CreditTests : StartTest
 		StartInTown();
 		Type("fsm TOWER01");
 		Type("wait 0.5");
-		UnityAdsHelper.TestSetAd(true, true);
-		GameControl.ShowPowerupAD();
 		Assert.Contains("desc: Attack power 30%", Type("show powerupAD"));
 		Type("send powerupAD ButtonAct_Powerup");
 		Type("wait 0.1");
@@ -145,33 +141,41 @@ public class CreditTests : StartTest
 		Assert.Null(GameObject.Find("powerupAD"));
 		Assert.Contains("Attack power 30%", Type("show currentFloor"));
 
-		GameControl.ShowPowerupAD();
+		LeaveTheTowerAndEnterAgain();
 		Assert.Null(GameObject.Find("powerupAD"));
+	}
+
+	// the tower's first tip closed, back to town and into the tower again; what it printed
+	string LeaveTheTowerAndEnterAgain()
+	{
+		return Type("send tipAttack1 ButtonAct_Close") + Type("fsm TOWN") + Type("wait 0.5") + Type("fsm TOWER01") + Type("wait 0.5");
 	}
 
 	[Fact]
 	public void PowerupAdHidesWithoutAnAdAndAFailedAdLetsItBeOfferedAgain()
 	{
 		StartInTown();
-		GameControl.ShowPowerupAD();
-		Assert.Null(GameObject.Find("powerupAD"));
-
 		UnityAdsHelper.TestSetAd(true, false);
-		GameControl.SetPowerup(0f);
-		GameControl.ShowPowerupAD();
+		Type("fsm TOWER01");
+		Type("wait 0.5");
 		Type("send powerupAD ButtonAct_Powerup");
 		Type("wait 0.1");
 		Assert.Equal(0f, GameControl.GetPowerup());
 		Assert.False(GameControl.UnityRead);
+
+		UnityAdsHelper.TestSetAd(false, false);
+		string offered = LeaveTheTowerAndEnterAgain();
+		Assert.Contains("PowerupAD_Off", offered);
+		Assert.Null(GameObject.Find("powerupAD"));
 	}
 
 	[Fact]
 	public void FoodAdFillsTheFoodOnceItRanOut()
 	{
 		StartInTown();
-		UnityAdsHelper.TestSetAd(true, true);
 		Type("wait 0.1");
 		User.FoodNum = 0;
+		Assert.NotNull(GameObject.Find("topUI/food/foodAd"));
 		Type("send topUI/food ButtonAct_FoodAd");
 		Type("send dlg ButtonActSelect 0");
 		Type("wait 0.1");
