@@ -1,6 +1,7 @@
-// Stand-ins for Google Play Games (Android Native plugin: GooglePlayManager, GooglePlayConnection, GP* types)
-// and the game's SocialManager: the player starts signed out; a sign-in request signs in (a device with an
-// account). Achievements are those this session revealed; leaderboard requests answer without scores.
+// Stand-ins for Google Play Games (Android Native plugin: GooglePlayConnection, GooglePlayManager, GP* types):
+// the player starts signed out; a sign-in request signs in (a device with an account). Achievements are those this
+// session revealed, incremented or unlocked, with their steps and state; an unlock prints. Leaderboard requests
+// answer without scores.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -23,9 +24,28 @@ public class GPAchievement
 	public GPAchievementState state = GPAchievementState.STATE_HIDDEN;
 }
 
-public static class GooglePlayConnection
+public class GooglePlayConnectionResult
 {
+	public bool IsSuccess;
+}
+
+public class GooglePlayConnection
+{
+	static GooglePlayConnection _instance;
+	public static GooglePlayConnection instance { get { return _instance ?? (_instance = new GooglePlayConnection()); } }
 	public static GPConnectionState state = GPConnectionState.STATE_DISCONNECTED;
+	public static event Action<GooglePlayConnectionResult> ActionConnectionResultReceived;
+
+	public void connect()
+	{
+		state = GPConnectionState.STATE_CONNECTING;
+		ServiceAnswers.Later(() =>
+		{
+			state = GPConnectionState.STATE_CONNECTED;
+			Debug.Log("Google Play: signed in");
+			if (ActionConnectionResultReceived != null) ActionConnectionResultReceived(new GooglePlayConnectionResult { IsSuccess = true });
+		});
+	}
 }
 
 public class GooglePlayManager
@@ -44,45 +64,36 @@ public class GooglePlayManager
 		ServiceAnswers.Later(() => { if (ActionAchievementsLoaded != null) ActionAchievementsLoaded(result); });
 	}
 
+	GPAchievement Achievement(string achievementId)
+	{
+		GPAchievement a = Achievements.Find(x => x.id == achievementId);
+		if (a == null) Achievements.Add(a = new GPAchievement { id = achievementId });
+		return a;
+	}
+
 	public void RevealAchievementById(string achievementId)
 	{
 		if (GooglePlayConnection.state != GPConnectionState.STATE_CONNECTED) return;
-		GPAchievement a = Achievements.Find(x => x.id == achievementId);
-		if (a == null) Achievements.Add(a = new GPAchievement { id = achievementId });
+		GPAchievement a = Achievement(achievementId);
 		if (a.state == GPAchievementState.STATE_HIDDEN) a.state = GPAchievementState.STATE_REVEALED;
+	}
+
+	public void IncrementAchievementById(string achievementId, int numsteps)
+	{
+		Achievement(achievementId).currentSteps += numsteps;
+	}
+
+	public void UnlockAchievementById(string achievementId)
+	{
+		GPAchievement a = Achievement(achievementId);
+		a.currentSteps = a.totalSteps;
+		a.state = GPAchievementState.STATE_UNLOCKED;
+		Debug.Log("Google Play: achievement unlocked " + achievementId);
 	}
 
 	public void LoadPlayerCenteredScores(string leaderboardId, GPBoardTimeSpan span, GPCollectionType collection, int maxResults)
 	{
 		GooglePlayResult result = Result();
 		ServiceAnswers.Later(() => { if (ActionScoreRequestReceivedSpaned != null) ActionScoreRequestReceivedSpaned(leaderboardId, span, collection, result); });
-	}
-}
-
-public class SocialManager : MonoBehaviour
-{
-	public static SocialManager Instance;
-	bool ratePopShown;
-
-	void Awake() { Instance = this; }
-	void OnDestroy() { if (Instance == this) Instance = null; }
-
-	public void SignToSocialAction(Action<bool> result)
-	{
-		if (GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED) { if (result != null) result(true); return; }
-		GooglePlayConnection.state = GPConnectionState.STATE_CONNECTING;
-		ServiceAnswers.Later(() =>
-		{
-			GooglePlayConnection.state = GPConnectionState.STATE_CONNECTED;
-			Debug.Log("Google Play: signed in");
-			if (result != null) result(true);
-		});
-	}
-
-	public void RatePop()
-	{
-		if (ratePopShown) return;
-		ratePopShown = true;
-		AndroidMessage.Create("Rate", "Do you enjoy the game? Please rate it.");
 	}
 }

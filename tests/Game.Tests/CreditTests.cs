@@ -184,42 +184,52 @@ public class CreditTests : StartTest
 	}
 
 	[Fact]
-	public void AnAchievementLoadedFromGooglePlayIsCompletedByItsCount()
+	public void AfterSignInTheAchievementsMirrorGooglePlayAndAnUnlockIsReported()
 	{
 		StartInTown();
-		GooglePlayConnection.state = GPConnectionState.STATE_CONNECTED;
-		GooglePlayManager.instance.Achievements.Add(new GPAchievement { id = "reborn", currentSteps = 1, totalSteps = 2, state = GPAchievementState.STATE_REVEALED });
-		bool? loaded = null;
-		new GPLoadAchievement(ok => loaded = ok).AchievementLoad();
+		GPAchievement onGooglePlay = new GPAchievement { id = "reborn", currentSteps = 1, totalSteps = 2, state = GPAchievementState.STATE_REVEALED };
+		GooglePlayManager.instance.Achievements.Add(onGooglePlay);
+		Type("send saveLoadShortcut ButtonActSaveLoad");
+		Type("send dlg ButtonActSelect 0");
 		Type("wait 0.1");
 		DCAchievementEntity reborn = DCAchievementManager.Instance.GetAchieveEntityByName("reborn");
-		Assert.True(loaded);
 		Assert.Equal(2, reborn.goalStep);
 		Assert.False(reborn.isComplete);
 
-		Type("fsm REBIRTH");
+		Assert.Contains("Google Play: achievement unlocked reborn", Type("fsm REBIRTH"));
 		Assert.Equal(2, reborn.currentStep);
 		Assert.True(reborn.isComplete);
+		Assert.Equal(GPAchievementState.STATE_UNLOCKED, onGooglePlay.state);
+		Assert.Equal(2, onGooglePlay.currentSteps);
 	}
 
 	[Fact]
-	public void SignedOutNothingIsLoadedRanksAnswerNoneAndTheRatePopWaitsAMinute()
+	public void SignedOutNothingIsLoadedOrSentRanksAnswerNoneAndTheTownShowsTheRatePopOnceAfterAMinute()
 	{
 		StartInTown();
 		bool? loaded = null;
 		int rank = 0;
 		new GPLoadAchievement(ok => loaded = ok).AchievementLoad();
 		GPRankHandler.NewGPRankHandler(1, 0, (type, window, r) => rank = r).GetRank();
-		GameControl.Instance.RatePop();
 		Type("wait 0.1");
 		Assert.False(loaded);
 		Assert.Equal(-1, rank);
 		Assert.Null(GameObject.Find("rankHandle"));
+		Type("send town TabSelect 1");
+		Assert.DoesNotContain("unlocked", Type("send invest ButtonAct_Invest"));
+		Assert.True(DCAchievementManager.Instance.GetAchieveEntityByName("investTemple").isComplete);
+		Assert.Empty(GooglePlayManager.instance.Achievements);
 		Assert.Null(AndroidMessage.last);
 
 		Type("wait 60");
-		GameControl.Instance.RatePop();
-		Assert.Equal("Rate", AndroidMessage.last.title);
+		Assert.Contains("[Rate]", ReturnToTown());
+		Assert.DoesNotContain("[Rate]", ReturnToTown());
+	}
+
+	// the job board left at once: the town state entered again
+	string ReturnToTown()
+	{
+		return Type("fsm JOB") + Type("fsm BACK") + Type("wait 0.5");
 	}
 
 	[Fact]

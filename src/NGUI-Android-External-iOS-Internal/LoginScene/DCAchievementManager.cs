@@ -16,9 +16,15 @@ public class DCAchievementEntity
 	{
 		if (isComplete) return;
 		currentStep = Mathf.Min(currentStep + step, goalStep);
-		if (currentStep < goalStep) return;
+		bool signedIn = GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED;
+		if (currentStep < goalStep)
+		{
+			if (signedIn) GooglePlayManager.instance.IncrementAchievementById(id, step);
+			return;
+		}
 
 		isComplete = true;
+		if (signedIn) GooglePlayManager.instance.UnlockAchievementById(id);
 	}
 }
 
