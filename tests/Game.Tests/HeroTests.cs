@@ -185,33 +185,7 @@ public class HeroTests : StartTest
 	}
 
 	[Fact]
-	public void LoadDialogueReplacesUserDataOnlyOnYes()
-	{
-		NewHero();
-		UserData cloud = new SaveGameUserData().Synchronization();
-		cloud.GoldNum = 5000;
-		DialogueLoad dlg = GameObjectProvider.Instance.InstancePrefab("dlgLoad", null, "UIAnchor").GetComponent<DialogueLoad>();
-		dlg.Init("", cloud);
-		Type("wait 0.1");
-		string shown = Type("show dlgLoad");
-		Assert.Contains("desc: Lv <color=yellow>1</color> / Jobless / Town", shown);
-		Assert.Contains("gold: 5000", shown);
-		Type("send dlgLoad ButtonActSelect 1");
-		Assert.Equal(300, User.GoldNum);
-
-		dlg = GameObjectProvider.Instance.InstancePrefab("dlgLoad", null, "UIAnchor").GetComponent<DialogueLoad>();
-		dlg.Init("", cloud);
-		Type("send dlgLoad ButtonActSelect 0");
-		Assert.Same(cloud, User);
-		Assert.Equal(5000, ((SaveGameUserData)DCFileManager.loadFileData("userData").FileBody).GoldNum);
-		Assert.Equal("start", State);
-		Type("wait 1");
-		Assert.Equal("town", State);
-		Assert.Contains("shopGold: 5000", Screen());
-	}
-
-	[Fact]
-	public void CloudSaveAsksToSignInFirst()
+	public void CloudSaveAsksToSignInThenLoadsTheSavedGameBackOnlyOnYes()
 	{
 		NewHero();
 		Type("send saveLoadShortcut ButtonActSaveLoad");
@@ -221,7 +195,29 @@ public class HeroTests : StartTest
 		Type("wait 0.1");
 		Assert.Equal(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.state);
 		Type("send saveLoadShortcut ButtonActSaveLoad");
-		Assert.Contains("Cloud save", Type("show saveLoad"));
+		Assert.Contains("label: Save this game", Type("show saveLoad"));
+		Assert.Contains("Google Play: game saved", Type("send saveLoad ButtonActSave"));
+		Type("key Escape");
+		Type("send buyFood ButtonActBuy");
+		Assert.Equal(250, User.GoldNum);
+
+		Type("send saveLoadShortcut ButtonActSaveLoad");
+		Type("send saveLoad ButtonActLoad");
+		Type("wait 0.1");
+		string shown = Type("show dlgLoad");
+		Assert.Contains("desc: Lv <color=yellow>1</color> / Jobless / Town", shown);
+		Assert.Contains("gold: 300", shown);
+		Type("send dlgLoad ButtonActSelect 1");
+		Assert.Equal(250, User.GoldNum);
+
+		Type("send saveLoad ButtonActLoad");
+		Type("wait 0.1");
+		Type("send dlgLoad ButtonActSelect 0");
+		Assert.Equal(300, User.GoldNum);
+		Assert.Equal(300, ((SaveGameUserData)DCFileManager.loadFileData("userData").FileBody).GoldNum);
+		Type("wait 1");
+		Assert.Equal("town", State);
+		Assert.Contains("shopGold: 300", Screen());
 	}
 
 	[Fact]

@@ -36,18 +36,21 @@ public static class DCFileManager
 		if (!File.Exists(path)) return null;
 		try
 		{
-			using (FileStream stream = File.OpenRead(path))
-			{
-				DCFileData data = (DCFileData)new BinaryFormatter().Deserialize(stream);
-				files[name] = data;
-				return data;
-			}
+			DCFileData data = readFileData(File.ReadAllBytes(path));
+			files[name] = data;
+			return data;
 		}
 		catch (Exception e)
 		{
 			Debug.LogError("DCFileManager: cannot read " + path + ": " + e.Message);
 			return null;
 		}
+	}
+
+	// a file's data from the bytes of its saved file (a copy kept elsewhere: a cloud save)
+	public static DCFileData readFileData(byte[] bytes)
+	{
+		return (DCFileData)new BinaryFormatter().Deserialize(new MemoryStream(bytes));
 	}
 
 	public static void saveFileData(string name)
