@@ -97,13 +97,11 @@ public class CreditTests : StartTest
 	{
 		OpenCredit();
 		Assert.Equal("2", TextOf("credit/freeDia/reward/amount"));
-		Assert.Null(GameObject.Find("credit/freeDia/getButton"));
-		UnityAdsHelper.TestSetAd(true, true);
-		Type("wait 0.1");
 		Assert.Equal(TimerState.Complete, ADFreeDiaTimer.Instance.state);
 		Assert.NotNull(GameObject.Find("credit/freeDia/getButton"));
 
 		Type("send credit/freeDia ButtonAct_FreeDiaGet");
+		Assert.Contains("message: Watch an ad to get free dia?", Type("show dlgAdView"));
 		Type("send dlgAdView ButtonActSelect 0");
 		Type("wait 0.1");
 		Assert.Equal(2, User.DiaNum);
@@ -136,8 +134,6 @@ public class CreditTests : StartTest
 		StartInTown();
 		Type("fsm TOWER01");
 		Type("wait 0.5");
-		UnityAdsHelper.TestSetAd(true, true);
-		GameControl.ShowPowerupAD();
 		Assert.Contains("desc: Attack power 30%", Type("show powerupAD"));
 		Type("send powerupAD ButtonAct_Powerup");
 		Type("wait 0.1");
@@ -145,33 +141,41 @@ public class CreditTests : StartTest
 		Assert.Null(GameObject.Find("powerupAD"));
 		Assert.Contains("Attack power 30%", Type("show currentFloor"));
 
-		GameControl.ShowPowerupAD();
+		LeaveTheTowerAndEnterAgain();
 		Assert.Null(GameObject.Find("powerupAD"));
+	}
+
+	// the tower's first tip closed, back to town and into the tower again; what it printed
+	string LeaveTheTowerAndEnterAgain()
+	{
+		return Type("send tipAttack1 ButtonAct_Close") + Type("fsm TOWN") + Type("wait 0.5") + Type("fsm TOWER01") + Type("wait 0.5");
 	}
 
 	[Fact]
 	public void PowerupAdHidesWithoutAnAdAndAFailedAdLetsItBeOfferedAgain()
 	{
 		StartInTown();
-		GameControl.ShowPowerupAD();
-		Assert.Null(GameObject.Find("powerupAD"));
-
 		UnityAdsHelper.TestSetAd(true, false);
-		GameControl.SetPowerup(0f);
-		GameControl.ShowPowerupAD();
+		Type("fsm TOWER01");
+		Type("wait 0.5");
 		Type("send powerupAD ButtonAct_Powerup");
 		Type("wait 0.1");
 		Assert.Equal(0f, GameControl.GetPowerup());
 		Assert.False(GameControl.UnityRead);
+
+		UnityAdsHelper.TestSetAd(false, false);
+		string offered = LeaveTheTowerAndEnterAgain();
+		Assert.Contains("PowerupAD_Off", offered);
+		Assert.Null(GameObject.Find("powerupAD"));
 	}
 
 	[Fact]
 	public void FoodAdFillsTheFoodOnceItRanOut()
 	{
 		StartInTown();
-		UnityAdsHelper.TestSetAd(true, true);
 		Type("wait 0.1");
 		User.FoodNum = 0;
+		Assert.NotNull(GameObject.Find("topUI/food/foodAd"));
 		Type("send topUI/food ButtonAct_FoodAd");
 		Type("send dlg ButtonActSelect 0");
 		Type("wait 0.1");
@@ -180,42 +184,52 @@ public class CreditTests : StartTest
 	}
 
 	[Fact]
-	public void AnAchievementLoadedFromGooglePlayIsCompletedByItsCount()
+	public void AfterSignInTheAchievementsMirrorGooglePlayAndAnUnlockIsReported()
 	{
 		StartInTown();
-		GooglePlayConnection.state = GPConnectionState.STATE_CONNECTED;
-		GooglePlayManager.instance.Achievements.Add(new GPAchievement { id = "reborn", currentSteps = 1, totalSteps = 2, state = GPAchievementState.STATE_REVEALED });
-		bool? loaded = null;
-		new GPLoadAchievement(ok => loaded = ok).AchievementLoad();
+		GPAchievement onGooglePlay = new GPAchievement { id = "reborn", currentSteps = 1, totalSteps = 2, state = GPAchievementState.STATE_REVEALED };
+		GooglePlayManager.instance.Achievements.Add(onGooglePlay);
+		Type("send saveLoadShortcut ButtonActSaveLoad");
+		Type("send dlg ButtonActSelect 0");
 		Type("wait 0.1");
 		DCAchievementEntity reborn = DCAchievementManager.Instance.GetAchieveEntityByName("reborn");
-		Assert.True(loaded);
 		Assert.Equal(2, reborn.goalStep);
 		Assert.False(reborn.isComplete);
 
-		Type("fsm REBIRTH");
+		Assert.Contains("Google Play: achievement unlocked reborn", Type("fsm REBIRTH"));
 		Assert.Equal(2, reborn.currentStep);
 		Assert.True(reborn.isComplete);
+		Assert.Equal(GPAchievementState.STATE_UNLOCKED, onGooglePlay.state);
+		Assert.Equal(2, onGooglePlay.currentSteps);
 	}
 
 	[Fact]
-	public void SignedOutNothingIsLoadedRanksAnswerNoneAndTheRatePopWaitsAMinute()
+	public void SignedOutNothingIsLoadedOrSentRanksAnswerNoneAndTheTownShowsTheRatePopOnceAfterAMinute()
 	{
 		StartInTown();
 		bool? loaded = null;
 		int rank = 0;
 		new GPLoadAchievement(ok => loaded = ok).AchievementLoad();
 		GPRankHandler.NewGPRankHandler(1, 0, (type, window, r) => rank = r).GetRank();
-		GameControl.Instance.RatePop();
 		Type("wait 0.1");
 		Assert.False(loaded);
 		Assert.Equal(-1, rank);
 		Assert.Null(GameObject.Find("rankHandle"));
+		Type("send town TabSelect 1");
+		Assert.DoesNotContain("unlocked", Type("send invest ButtonAct_Invest"));
+		Assert.True(DCAchievementManager.Instance.GetAchieveEntityByName("investTemple").isComplete);
+		Assert.Empty(GooglePlayManager.instance.Achievements);
 		Assert.Null(AndroidMessage.last);
 
 		Type("wait 60");
-		GameControl.Instance.RatePop();
-		Assert.Equal("Rate", AndroidMessage.last.title);
+		Assert.Contains("[Rate]", ReturnToTown());
+		Assert.DoesNotContain("[Rate]", ReturnToTown());
+	}
+
+	// the job board left at once: the town state entered again
+	string ReturnToTown()
+	{
+		return Type("fsm JOB") + Type("fsm BACK") + Type("wait 0.5");
 	}
 
 	[Fact]
