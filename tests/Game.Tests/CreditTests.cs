@@ -173,9 +173,23 @@ public class CreditTests : StartTest
 	public void FoodAdFillsTheFoodOnceItRanOut()
 	{
 		StartInTown();
-		Type("wait 0.1");
-		User.FoodNum = 0;
-		Assert.NotNull(GameObject.Find("topUI/food/foodAd"));
+		foreach (string tip in new[] { "tipAttack1", "tipAttack2", "tipStair", "tipHungry1", "tipPortal" }) User.SetFlag(tip, 1);
+		User.FoodNum = 1;
+		Type("fsm TOWER01");
+		Type("wait 0.5");
+		Assert.Null(GameObject.Find("topUI/food/foodAd"));
+		TowerData tower = User.GetTowerDataPlayerPos();
+		tower.tileData[19].tileType = FloorTileType.UpStair;
+		Type("send floor-tower01 Refresh");
+		Type("send tile19 SelectSlot");
+		Type("send tile19 SelectSlot");
+		Type("send dlgPortal ButtonActSelect 0");
+		Type("wait 0.5");
+		Assert.Equal(0, User.FoodNum);
+		Type("fsm TOWN");
+		Type("wait 0.5");
+		Assert.Equal("town", GameControl.Instance.fsm.ActiveStateName);
+		Assert.NotNull(GameObject.Find("topUI/food/foodAd")); // still offered after the way back to town
 		Type("send topUI/food ButtonAct_FoodAd");
 		Type("send dlg ButtonActSelect 0");
 		Type("wait 0.1");
