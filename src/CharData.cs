@@ -149,7 +149,8 @@ public class CharData
             exp = value;
             if ((int)exp > DataClass.Instance.appData.reqExpAtLevel.Evaluate((int)level)) {
                 exp = 0;
-                Level++;
+                if ((int)level < 1000)
+                    Level++;
                 if ((int)Level >= 1000)
                     Level = 1000;
             }

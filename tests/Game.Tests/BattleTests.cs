@@ -37,6 +37,8 @@ public class BattleTests : StartTest
 	{
 		StartInTown();
 		User.charData[0].exp = (int)DataClass.Instance.appData.reqExpAtLevel.Evaluate(0); // the next exp raises the leader's level
+		AnimationCurve ten = AnimationCurve.Linear(0f, 10f, 1f, 10f);
+		DataClass.Instance.appData.mobRewardGoldPerLevel = new RangeCurve { minRange = ten, maxRange = ten };
 		WalkIntoMob("goblin");
 		Assert.Equal("battle", Fsm.ActiveStateName);
 		Assert.Contains("mob0", Screen());
@@ -48,7 +50,7 @@ public class BattleTests : StartTest
 			Type("wait 0.3");
 		}
 		Assert.Equal("battleWin", Fsm.ActiveStateName);
-		Assert.True(User.GoldNum > gold);
+		Assert.Equal(gold + 10, User.GoldNum);
 		Assert.Equal(1, (int)User.gameRecord.totalKillNum0);
 		Assert.Contains("exp: EXP", Screen());
 		Assert.Contains("label: Level up!", Type("show levelUp"));
@@ -156,6 +158,12 @@ public class BattleTests : StartTest
 		hero.finalStat.criRatio = 0;
 		Assert.Equal(SkillType.PowerStrike, hero.stat.skill);
 		Assert.Equal(135, Hit(ae, AttackType.Skill));
+
+		SkillOriginalData.dict[SkillType.GoldSense].skillOptionList = new[] { new SkillOption { skillType = SKillEffect.AttHill, ratio = 10f } };
+		hero.stat.skillPassive = SkillType.GoldSense;
+		hero.CurrentHp = 1;
+		Assert.Equal(90, Hit(ae));
+		Assert.Equal(10, hero.CurrentHp);
 
 		hero.finalStat.hitRatio = 0;
 		mob.stat.avoidFactor = 100;

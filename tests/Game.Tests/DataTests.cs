@@ -24,4 +24,13 @@ public class DataTests : StartTest
 		Assert.DoesNotContain(tower.tileData, t => t.tileType == FloorTileType.UpStair);
 		Assert.All(tower.tileData.Where(t => t.tileType == FloorTileType.Mob), t => Assert.Contains(t.mobID, original.mobList));
 	}
+
+	[Fact]
+	public void AMobFilterNamesItsTowersAndTheirFloorRanges()
+	{
+		MobOriginalData mob = new MobOriginalData { filter = "tower01(1-2,5),tower02" };
+		Assert.True(mob.IsFilterOk("tower01", 4));
+		Assert.False(mob.IsFilterOk("tower01", 2));
+		Assert.True(mob.IsFilterOk("tower02", 7));
+	}
 }

@@ -108,6 +108,8 @@ public class MobSlot : MonoBehaviour
 	public void Init(MobData data){
 		if (mobData != null) {
 			mobData.OnCurrentHpChange.OnAction -= UpdateHP;
+			mobData.OnSkillAdjusted.OnAction -= OnSkillAdjust;
+			mobData.OnSkillReleased.OnAction -= OnSkillRelease;
 		}
 
 		DCAnimation.Stop (gameObject);
@@ -122,18 +124,19 @@ public class MobSlot : MonoBehaviour
 		skillOD = mobData.stat.skill == SkillType.None ? null
 			: SkillOriginalData.dict [mobData.stat.skill];
 
-		switch (mobData.gradeType) {
-		case MobGradeType.Punk:
-			mobNameText.color = Color.white;
-			break;
-		case MobGradeType.Cadre:
-			mobNameText.color = new Color (0.4f, 0.7f, 1.0f, 1f);
-			break;
-		case MobGradeType.Boss:
-		case MobGradeType.DevilKing:
-			mobNameText.color = new Color (1f, 0.5f, 1f, 1f);
-			break;
-		}
+		if (mobNameText != null)
+			switch (mobData.gradeType) {
+			case MobGradeType.Punk:
+				mobNameText.color = Color.white;
+				break;
+			case MobGradeType.Cadre:
+				mobNameText.color = new Color (0.4f, 0.7f, 1.0f, 1f);
+				break;
+			case MobGradeType.Boss:
+			case MobGradeType.DevilKing:
+				mobNameText.color = new Color (1f, 0.5f, 1f, 1f);
+				break;
+			}
 
 		RemoveSkillEffect ();
 

@@ -253,7 +253,7 @@ public class PartyInfo : MonoBehaviour {
         if (!ItemData.IsNullOrEmpty(currentChar.atkItem) && currentChar.atkItem.itemType == currentChar.stat.spc)
         {
             float spcPassiveRatio = currentChar.GetSkillPassiveMagnitude(SKillEffect.Specialist) / 100;
-            str += string.Format("({0}){1} <color=lime>x {2:0.0}</color>",
+            str += string.Format("({0}){1} <color=lime>x {2:0.0}</color>\n",
                                  Localization.Get("SPC"),
                                  Localization.Get("ATK"),
                                  appData.GetSpcBonus(currentChar.SpcLevel) + (appData.GetSpcBonus(currentChar.SpcLevel) - 1f) * spcPassiveRatio);

@@ -1222,7 +1222,7 @@ public class GameControl : MonoBehaviour {
             }
             if (game.partyTeam.IsSkillPassiveEffected(SKillEffect.AttHill)) {
                 int amount = Mathf.CeilToInt(damage * (game.partyTeam.GetSkillPassiveMagnitude(SKillEffect.AttHill) / 100f));
-                ae.mobSlot.GetHeal(amount);
+                ae.partySlot.GetHeal(amount);
             }
             if (game.partyTeam.IsSkillPassiveEffected(SKillEffect.AttFullHill)) {
                 int amount = Mathf.CeilToInt(damage * (game.partyTeam.GetSkillPassiveMagnitude(SKillEffect.AttFullHill) / 100f));

@@ -27,7 +27,7 @@ public class CurrentTowerName : MonoBehaviour
 
         if (!TowerOriginalData.dict.ContainsKey(ud.playerPos)) return;
         TowerData td = ud.GetTowerData(ud.playerPos);
-        TowerOriginalData to = td.GetOriginal();
+        TowerOriginalData to = TowerOriginalData.dict[ud.playerPos];
         if (GameControl.GetPowerup() > 0)
         {
             string skillEffect = string.Format(Localization.Get("skillOpt015"), (int)(GameControl.GetPowerup()*100));

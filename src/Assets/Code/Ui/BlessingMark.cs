@@ -57,6 +57,7 @@ public class BlessingMark : MonoBehaviour
             }
             else
             {
+                userData.blessingNormal.OnRemainTurnChange.OnAction += UpdateBlessing;
                 UpdateBlessing(userData.blessingNormal.RemainTurn);
             }
         }
@@ -68,6 +69,7 @@ public class BlessingMark : MonoBehaviour
             }
             else
             {
+                userData.blessingSpecial.OnRemainTurnChange.OnAction += UpdateBlessing;
                 UpdateBlessing(userData.blessingSpecial.RemainTurn);
             }
         }

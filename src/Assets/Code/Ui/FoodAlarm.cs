@@ -6,7 +6,7 @@ public class FoodAlarm : MonoBehaviour
 
     int oldHungerDay;
 
-	void Start ()
+	void Awake ()
     {
         oldHungerDay = 0;
 	}

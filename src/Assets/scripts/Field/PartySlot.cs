@@ -145,11 +145,11 @@ public class PartySlot : MonoBehaviour
 			return;
 		}
 
+		charData = data;
 		RemoveSkillEffect();
 		DisplayAllEffect();
 
 		oldHp = -1;
-		charData = data;
 		skillOD = charData.stat.skill == 0 ? null : SkillOriginalData.dict[charData.stat.skill];
 		DCAnimation.Stop(gameObject);
 		fsm.SendEvent("START");
@@ -292,6 +292,7 @@ public class PartySlot : MonoBehaviour
 
 	void UpdateLv(int level)
 	{
+		lvText.text = (level+1).ToString();
 		if(charData == DataClass.Instance.userData.charData[0])
 		{
 			return;
@@ -306,7 +307,6 @@ public class PartySlot : MonoBehaviour
 		{
 			return;
 		}
-		lvText.text = (level+1).ToString();
 		obj.GetComponent<SimpleLevelUp>().Init(charData,(int)charData.stat.atk - (int)oldStat.atk, (int)charData.stat.def - (int)oldStat.def, (int)charData.stat.con - (int)oldStat.con);
 		tm.SetObject(obj.transform);
 		oldStat = DCUtility.DeepCopy(charData.stat);

@@ -101,8 +101,6 @@ public class MobTeam : MonoBehaviour
 
         gold = Mathf.CeilToInt(gold * gameData.GetPartyGoldBoostMultiplier());
 
-        gold *= 2;
-
         userData.GoldNum += gold;
 
         //Exp

@@ -93,7 +93,7 @@ public class SkillDesc : DCAnimateClose
 
 		for (int i = 0; i < data.skillOptionList.Length; i++)
 		{
-			string effectString = data.skillOptionList[i].GetEffectString(charData.SkillLevel);
+			string effectString = data.skillOptionList[i].GetEffectString(charData.SkillLevel + next);
 			if (!string.IsNullOrEmpty(effectString))
 			{
 				Transform trans = Instantiate(skillOptionPrefab) as Transform;

@@ -93,7 +93,7 @@ public class SkillPassiveDesc : DCAnimateClose
 		
 		for (int i = 0; i < data.skillOptionList.Length; i++)
 		{
-			string effectString = data.skillOptionList[i].GetEffectString(charData.SkillPassiveLevel);
+			string effectString = data.skillOptionList[i].GetEffectString(charData.SkillPassiveLevel + next);
 			if (!string.IsNullOrEmpty(effectString))
 			{
 				Transform trans = Instantiate(skillOptionPrefab) as Transform;

@@ -66,7 +66,7 @@ public class MobOriginalData
 
         if (filterSplited == null)
         {
-            filterSplited = filter.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            filterSplited = System.Text.RegularExpressions.Regex.Split(filter, @",(?![^(]*\))").Where(part => part.Length > 0).ToArray();
         }
 
         if (filterTowerIDPart == null)
