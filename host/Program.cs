@@ -65,6 +65,10 @@ public static class HostProgram
 		case "drag" when words.Length > 2:
 			// the event system's drag and drop: begin on the first object, drop on the second, end on the first
 			GameObject source = GameObject.Find(words[1]), drop = GameObject.Find(words[2]);
+			if (source == null || drop == null) {
+				output.WriteLine("no active object " + (source == null ? words[1] : words[2]));
+				break;
+			}
 			PointerEventData pointer = new PointerEventData { pointerDrag = source };
 			foreach (IBeginDragHandler h in source.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(pointer);
 			foreach (IDropHandler h in drop.GetComponents<IDropHandler>()) h.OnDrop(pointer);

@@ -41,13 +41,13 @@ public class ActionTests : StartTest
 	[Fact]
 	public void FlagTestSendsItsEventByTheFlagAgainstItsNumber()
 	{
-		foreach (int flag in new[] { 0, 1, 2 }) {
+		foreach (int flag in new[] { 0, 1, 2 }) { // its number, 1, is greater than, equal to, then less than the flag
 			DataClass.Instance.userData.SetFlag("testFlag", flag);
 			PMUserFlagTest test = new PMUserFlagTest { flagName = "testFlag", integer1 = 1, lessThan = "LESS", equal = "EQUAL", greaterThan = "GREATER" };
 			FsmStateData state = State("test", null, test);
 			state.transitions = new[] { new FsmTransitionData { eventName = "LESS", toState = "less" }, new FsmTransitionData { eventName = "EQUAL", toState = "equal" }, new FsmTransitionData { eventName = "GREATER", toState = "greater" } };
 			PlayMakerFSM fsm = Fsm(state, State("less", null), State("equal", null), State("greater", null));
-			Assert.Equal(new[] { "less", "equal", "greater" }[flag], fsm.ActiveStateName);
+			Assert.Equal(new[] { "greater", "equal", "less" }[flag], fsm.ActiveStateName);
 		}
 	}
 

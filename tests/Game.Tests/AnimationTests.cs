@@ -133,6 +133,40 @@ public class AnimationTests : EngineTest
 	}
 
 	[Fact]
+	public void AHitLineScalesEachSegmentByItsOwnLength()
+	{
+		HitLine line = new GameObject("hitLine").AddComponent<HitLine>();
+		line.anchor = new[] { new GameObject("a").AddComponent<SpriteRenderer>(), new GameObject("b").AddComponent<SpriteRenderer>() };
+		line.scaleCurve = AnimationCurve.Linear(0f, 1f, 1f, 1f);
+		line.Init(Vector3.zero, new Vector3(2f, 0f, 0f), Color.white);
+		line.Add(Vector3.zero, new Vector3(0f, 4f, 0f), Color.white);
+		FrameLoop.Step(0.03f);
+		Assert.Equal(2f, line.anchor[0].transform.localScale.x);
+		Assert.Equal(4f, line.anchor[1].transform.localScale.x);
+	}
+
+	[Fact]
+	public void AMaterialFlashEndsOnTheDefaultMaterialAfterItsDuration()
+	{
+		GameObject go = new GameObject("flash");
+		go.SetActive(false);
+		SpriteRenderer renderer = go.AddComponent<SpriteRenderer>();
+		Material normal = new Material(), flashed = new Material();
+		renderer.material = normal;
+		DCMatChangeAnimation flash = go.AddComponent<DCMatChangeAnimation>();
+		flash.renderObject = new Renderer[] { renderer };
+		flash.changeMat = new[] { flashed };
+		flash.animatCurve = AnimationCurve.Linear(0f, 1f, 10f, 1f);
+		flash.duration = 0.5f;
+		go.SetActive(true);
+		flash.MatChangeAnimStart();
+		FrameLoop.Run(0.2f);
+		Assert.Same(flashed, renderer.material);
+		FrameLoop.Run(0.5f);
+		Assert.Same(normal, renderer.material);
+	}
+
+	[Fact]
 	public void AnimateCloseQuitsAtOnceOrAfterItsExitAnimation()
 	{
 		DCAnimateClose plain = new GameObject("plain").AddComponent<DCAnimateClose>();

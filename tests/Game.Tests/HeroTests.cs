@@ -1,4 +1,8 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
@@ -186,6 +190,25 @@ public class HeroTests : StartTest
 		Type("fsm START");
 		Type("wait 1");
 		Assert.Equal("charSelect", State);
+		DataClass.Instance.SaveUserData();
+		Assert.Equal("not a save", File.ReadAllText(DCFileManager.getFilePath("userData") + ".unreadable")); // kept, not overwritten
+
+		MemoryStream other = new MemoryStream();
+		new BinaryFormatter().Serialize(other, new DCFileData("userData", new System.Text.StringBuilder("not a save")));
+		Assert.Throws<SerializationException>(() => DCFileManager.readFileData(other.ToArray()));
+	}
+
+	[Fact]
+	public void AnUpdateVersionOfAFileTakesTheNewKeysAndDropsTheGoneOnes()
+	{
+		Dictionary<string, Hashtable> kept = new Dictionary<string, Hashtable> { { "a", new Hashtable { { "x", 1 } } }, { "gone", new Hashtable() } };
+		Dictionary<string, Hashtable> newer = new Dictionary<string, Hashtable> { { "a", new Hashtable { { "x", 5 }, { "y", 3 } } }, { "b", new Hashtable() } };
+		DCFileData file = new DCFileData("data", kept);
+		file.versionControl(new DCFileData(new System.Version(1, 0, 0), "data", DCFileVersionControlType.update, newer));
+		Assert.Equal(new[] { "a", "b" }, kept.Keys.OrderBy(k => k));
+		Assert.Equal(1, kept["a"]["x"]);
+		Assert.Equal(3, kept["a"]["y"]);
+		Assert.Equal(new System.Version(1, 0, 0), file.version);
 	}
 
 	[Fact]

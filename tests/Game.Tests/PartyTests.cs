@@ -145,6 +145,7 @@ public class PartyTests : StartTest
 		Assert.Same(archer, belt.skillSlot[0].charData);
 		Assert.Same(hero, belt.skillSlot[1].charData);
 
+		Assert.Contains("no active object partyFormation/slot9", Type("drag partyFormation/slot1 partyFormation/slot9"));
 		Type("drag partyFormation/slot1 partyFormation/slot3");
 		Assert.Equal(3, hero.formationPos);
 		Assert.Same(hero, GameObject.Find("partyFormation/slot3").GetComponent<CharFormationSlot>().charData);

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using I2.Loc;
 using PathologicalGames;
 using UnityEngine;
@@ -165,6 +166,19 @@ public class StartTests : StartTest
 		AudioSource music = GameObject.Find("MusicManager").GetComponent<AudioSource>();
 		Assert.Equal("bgm-town", music.clip.name);
 		Assert.Equal(0.5f, music.volume, 3);
+
+		SettingData.Instance.data.soundVolume = 1f;
+		played.clip.length = 1f; // a sound of a second
+		DCUtility.soundPopAtOrigin("click"); // the pooled one again, so that the looping sound is a new one
+		DCUtility.soundPopAtOriginPoolSpawn("click", true);
+		AudioSource loop = PoolManager.Pools["audio"].transform.Cast<Transform>().Select(t => t.GetComponent<AudioSource>()).Single(s => s.loop);
+		Type("wait 0.1");
+		Assert.True(loop.isPlaying);
+		loop.GetComponent<DCAudioControl>().Quit();
+		Assert.False(loop.isPlaying);
+		Assert.False(PoolManager.Pools["audio"].IsSpawned(loop.transform));
+		Type("wait 0.1");
+		Assert.True(loop != null); // back in its pool, not destroyed
 	}
 
 	[Fact]

@@ -99,7 +99,12 @@ public class TowerTests : StartTest
 		Assert.Equal("emptyField", Fsm.ActiveStateName);
 		Assert.True(GameObject.Find("field-tower01") != null);
 		Type("wait 0.2");
-		Assert.True(GameObject.Find("field-tower01/bg").transform.localPosition.x < 0f); // the background scrolls as the party walks
+		Transform bg = GameObject.Find("field-tower01/bg").transform;
+		float x = bg.localPosition.x;
+		Assert.True(x < 0f); // the background scrolls as the party walks
+		Object.FindObjectOfType<FieldBGMoveAnim>().AnimBG(10f, 2f); // a new move goes on from where the last one is
+		Type("wait 0.03");
+		Assert.True(bg.localPosition.x < x);
 		Type("wait 0.8");
 
 		Assert.Equal("tower", Fsm.ActiveStateName);

@@ -682,14 +682,14 @@ public static class DCUtility
 
 	public static string getNumberSeqString(int num, bool highWord = true)
 	{
-		switch (num)
+		switch (num % 100 / 10 == 1 ? 0 : num % 10)
 		{
 		case 1:
-			return highWord ? "1ST" : "1st";
+			return highWord ? string.Format("{0}ST", num) : string.Format("{0}st", num);
 		case 2:
-			return highWord ? "2ND" : "2nd";
+			return highWord ? string.Format("{0}ND", num) : string.Format("{0}nd", num);
 		case 3:
-			return highWord ? "3RD" : "3rd";
+			return highWord ? string.Format("{0}RD", num) : string.Format("{0}rd", num);
 		default:
 			return highWord ? string.Format("{0}TH", num) : string.Format("{0}th", num);
 		}
@@ -697,20 +697,20 @@ public static class DCUtility
 
 	public static string numberToOrdinary(int num, string color1, string color2, bool capital = false)
 	{
-		switch(num)
+		switch(num % 100 / 10 == 1 ? 0 : num % 10)
 		{
 		case 1:
 			return capital
-				? string.Format("<color={0}>1</color><color={1}>ST</color>", color1, color2)
-				: string.Format("<color={0}>1</color><color={1}>st</color>", color1, color2);
+				? string.Format("<color={0}>{1}</color><color={2}>ST</color>", color1, num.ToString("N0"), color2)
+				: string.Format("<color={0}>{1}</color><color={2}>st</color>", color1, num.ToString("N0"), color2);
 		case 2:
 			return capital 
-				? string.Format("<color={0}>2</color><color={1}>ND</color>", color1, color2)
-				: string.Format("<color={0}>2</color><color={1}>nd</color>", color1, color2);
+				? string.Format("<color={0}>{1}</color><color={2}>ND</color>", color1, num.ToString("N0"), color2)
+				: string.Format("<color={0}>{1}</color><color={2}>nd</color>", color1, num.ToString("N0"), color2);
 		case 3:
 			return capital
-				? string.Format("<color={0}>3</color><color={1}>RD</color>", color1, color2)
-				: string.Format("<color={0}>3</color><color={1}>rd</color>", color1, color2);
+				? string.Format("<color={0}>{1}</color><color={2}>RD</color>", color1, num.ToString("N0"), color2)
+				: string.Format("<color={0}>{1}</color><color={2}>rd</color>", color1, num.ToString("N0"), color2);
 		default:
 			return capital
 				? string.Format("<color={0}>{1}</color><color={2}>TH</color>", color1, num.ToString("N0"), color2)
@@ -744,14 +744,14 @@ public static class DCUtility
 
 	public static string numberToOrdinary(int num, bool capital = false)
 	{
-		switch(num)
+		switch(num % 100 / 10 == 1 ? 0 : num % 10)
 		{
 		case 1:
-			return capital ? "1ST" : "1st";
+			return capital ? string.Format("{0}ST", num) : string.Format("{0}st", num);
 		case 2:
-			return capital ? "2ND" : "2nd";
+			return capital ? string.Format("{0}ND", num) : string.Format("{0}nd", num);
 		case 3:
-			return capital ? "3RD" : "3rd";
+			return capital ? string.Format("{0}RD", num) : string.Format("{0}rd", num);
 		default:
 			return capital ? string.Format("{0}TH", num) : string.Format("{0}th", num);
 		}

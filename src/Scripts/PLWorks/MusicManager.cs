@@ -22,7 +22,11 @@ public class MusicManager : MonoBehaviour
 			instance.source = go.AddComponent<AudioSource>();
 			instance.source.loop = true;
 		}
-		if (instance.source.clip == clip && instance.source.isPlaying) return;
+		if (instance.source.clip == clip && instance.source.isPlaying)
+		{
+			instance.fadingOut = false;
+			return;
+		}
 		instance.nextClip = clip;
 		instance.fadeOutTime = fadeOut;
 		instance.fadeInTime = fadeIn;

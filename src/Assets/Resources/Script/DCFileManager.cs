@@ -2,7 +2,10 @@ using UnityEngine;
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using CodeStage.AntiCheat.ObscuredTypes;
 
 public enum DCFileVersionControlType
 {
@@ -42,15 +45,38 @@ public static class DCFileManager
 		}
 		catch (Exception e)
 		{
-			Debug.LogError("DCFileManager: cannot read " + path + ": " + e.Message);
+			// kept aside, so that the new data saved in its place does not overwrite it
+			File.Move(path, path + ".unreadable", true);
+			Debug.LogError("DCFileManager: cannot read " + path + " (kept as " + path + ".unreadable): " + e.Message);
 			return null;
 		}
 	}
 
-	// a file's data from the bytes of its saved file (a copy kept elsewhere: a cloud save)
+	// a file's data from the bytes of its saved file (a copy kept elsewhere: a cloud save); a type that a saved file
+	// does not hold is refused before it is made
 	public static DCFileData readFileData(byte[] bytes)
 	{
-		return (DCFileData)new BinaryFormatter().Deserialize(new MemoryStream(bytes));
+		return (DCFileData)new BinaryFormatter { Binder = new SavedTypes() }.Deserialize(new MemoryStream(bytes));
+	}
+
+	// the types a saved file holds: the game's own, the anti-cheat values, plain values and the collections of these
+	class SavedTypes : SerializationBinder
+	{
+		static readonly Type[] collections = { typeof(List<>), typeof(Dictionary<,>), typeof(KeyValuePair<,>), typeof(List<>).Assembly.GetType("System.Collections.Generic.GenericEqualityComparer`1") };
+
+		public override Type BindToType(string assemblyName, string typeName)
+		{
+			Type type = Type.GetType(typeName + ", " + assemblyName);
+			if (type == null || !Saved(type)) throw new SerializationException("not a saved type: " + typeName);
+			return type;
+		}
+
+		static bool Saved(Type type)
+		{
+			if (type.IsArray) return Saved(type.GetElementType());
+			if (type.IsGenericType) return collections.Contains(type.GetGenericTypeDefinition()) && type.GetGenericArguments().All(Saved);
+			return type.IsPrimitive || type == typeof(string) || type == typeof(Version) || type.Assembly == typeof(DCFileData).Assembly || type.Namespace == typeof(ObscuredInt).Namespace;
+		}
 	}
 
 	public static void saveFileData(string name)

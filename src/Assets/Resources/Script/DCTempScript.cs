@@ -523,7 +523,7 @@ public class DCTimerNumberAnim:MonoBehaviour
 			if (calcVar <= 0)
 			{
 				stopTimer ();
-				stop -= calcVar;
+				stop += calcVar;
 				currentTime = finalTime;
 				onTimeEnd.doAction ();
 			}
@@ -839,7 +839,6 @@ public class DCAudioControl : DCObject
 
 	void Start ()
 	{
-		this.stat = Stat.ready;
 		if (!this.isStart)
 		{
 			this.stat = Stat.ready;
@@ -881,6 +880,7 @@ public class DCAudioControl : DCObject
 			this.stat = Stat.play;
 			this.aSrc.volume = this.volume;
 		}
+		base.StopAllCoroutines ();
 		if (!this.aSrc.loop)
 		{
 			base.StartCoroutine (this.waitForSoundStop ());
@@ -938,7 +938,8 @@ public class DCAudioControl : DCObject
 		this.stat = Stat.ready;
 		if(this.endWithSoundOver)
 		{
-			GameObject.Destroy (base.gameObject);
+			if (this is DCAudioControlPoolSpawner) PoolManagerUtility.Despawn ("audio", base.transform, false);
+			else GameObject.Destroy (base.gameObject);
 		}
 	}
 
@@ -1203,6 +1204,10 @@ public class DCFileData
 		if (this.fileBody.GetType () == typeof(Hashtable))
 		{
 			this.hashtableVersionUpdate (this.fileBody as Hashtable, newBody as Hashtable);
+		}
+		if (this.fileBody.GetType () == typeof(Dictionary<string, Hashtable>))
+		{
+			this.dicHashtableVersionUpdata (this.fileBody as Dictionary<string, Hashtable>, newBody as Dictionary<string, Hashtable>);
 		}
 	}
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class SpriteProvider : MonoBehaviour {
     public static SpriteProvider Instance;
     public Sprite[] preparedSprite;
-    Dictionary<string, Sprite> spriteStock;
+    Dictionary<string, Sprite> spriteStock = new Dictionary<string, Sprite>();
 
     void Awake() {
         if (Instance != null || GameObject.FindGameObjectWithTag("StartScene") == null) Destroy(gameObject);
@@ -31,6 +31,7 @@ public class SpriteProvider : MonoBehaviour {
     }
 
     public Sprite GetSpriteIgnorePath(string spriteName) {
+        if (spriteName == null) return null;
         string spriteID = null;
         int lastPathIndex = spriteName.LastIndexOf("/");
         if (lastPathIndex < 0) spriteID = spriteName;
