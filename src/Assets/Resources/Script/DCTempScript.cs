@@ -938,9 +938,13 @@ public class DCAudioControl : DCObject
 		this.stat = Stat.ready;
 		if(this.endWithSoundOver)
 		{
-			if (this is DCAudioControlPoolSpawner) PoolManagerUtility.Despawn ("audio", base.transform, false);
-			else GameObject.Destroy (base.gameObject);
+			this.soundOver ();
 		}
+	}
+
+	protected virtual void soundOver()
+	{
+		GameObject.Destroy (base.gameObject);
 	}
 
 	IEnumerator waitForSoundStop()
@@ -962,6 +966,11 @@ public class DCAudioControlPoolSpawner : DCAudioControl
 	public override IEnumerator waitForSoundEnd ()
 	{	
 		yield return new WaitForSeconds(this.aSrc.clip.length);
+		PoolManagerUtility.Despawn ("audio", base.transform, false);
+	}
+
+	protected override void soundOver ()
+	{
 		PoolManagerUtility.Despawn ("audio", base.transform, false);
 	}
 }
