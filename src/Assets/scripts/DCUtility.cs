@@ -48,8 +48,8 @@ public static class DCUtility
 		Vector2 randomPos = new Vector2 (UnityEngine.Random.Range(size.x/-2f, size.x/2f),
 		                                 UnityEngine.Random.Range(size.y/-2f, size.y/2f));
 
-		Vector2 telPos = pos + randomPos;
-		return new Vector3(telPos.x, telPos.y, 0f);
+		Vector2 result = pos + randomPos;
+		return new Vector3(result.x, result.y, 0f);
 	}
 	
 	public static Vector3 getRandomPosFromSprite(SpriteRenderer sprite)
@@ -219,12 +219,10 @@ public static class DCUtility
 	
 	public static DCHandler.Handler getDelegateVoid(MonoBehaviour obj, string mName)
 	{
-		DCHandler.Handler hander;
-		MethodInfo RemoveQueue = obj.GetType().GetMethod(mName);
-		if (RemoveQueue == null)
+		MethodInfo method = obj.GetType().GetMethod(mName);
+		if (method == null)
 			return null;
-		hander = (DCHandler.Handler)Delegate.CreateDelegate(typeof(DCHandler.Handler), obj, RemoveQueue);
-		return hander;
+		return (DCHandler.Handler)Delegate.CreateDelegate(typeof(DCHandler.Handler), obj, method);
 	}
 	
 	public static void setActiveChild (GameObject obj, bool active)
@@ -530,7 +528,7 @@ public static class DCUtility
 	
 	public static GameObject effectPop(GameObject prefabObj, Transform parentObj, Vector3 pos = new Vector3(), Vector3 rot = new Vector3())
 	{
-		GameObject obj = UnityEngine.Object.Instantiate(prefabObj) as GameObject;
+		GameObject obj = UnityEngine.Object.Instantiate(prefabObj);
 
 		if (parentObj != null)
 		{

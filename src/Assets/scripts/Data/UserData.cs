@@ -181,7 +181,7 @@ public class UserData {
 	}
 
 	public int ItemTotalOverrapCount(ItemCategory category) {
-		return ItemsOf(category).Sum(i => (int)i.overlapCount);
+		return ItemsOf(category).Sum(i => i.overlapCount);
 	}
 
 	public ItemData GetItemDataById(string id) {

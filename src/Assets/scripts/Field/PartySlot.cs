@@ -150,7 +150,7 @@ public class PartySlot : MonoBehaviour
 		DisplayAllEffect();
 
 		oldHp = -1;
-		skillOD = charData.stat.skill == 0 ? null : SkillOriginalData.dict[charData.stat.skill];
+		skillOD = charData.stat.skill == SkillType.None ? null : SkillOriginalData.dict[charData.stat.skill];
 		DCAnimation.Stop(gameObject);
 		fsm.SendEvent("START");
 		oldStat = DCUtility.DeepCopy(charData.stat);
@@ -219,15 +219,15 @@ public class PartySlot : MonoBehaviour
 			GameObject prefab = null;
 			switch(damageType)
 			{
-			case 0:
+			case (int)AttackCritical.Block:
 				prefab = damageDefenseNum;
 				DCUtility.soundPopAtOrigin("hit", Random.Range(0.7f, 0.9f));
 				break;
-			case 1:
+			case (int)AttackCritical.Normal:
 				prefab = damageNum;
 				DCUtility.soundPopAtOrigin("hit", Random.Range(0.7f, 0.9f));
 				break;
-			case 2:
+			case (int)AttackCritical.Critical:
 				prefab = damageCriticalNum;
 				DCUtility.soundPopAtOrigin("critical", Random.Range(0.7f, 0.9f));
 				break;
@@ -475,7 +475,7 @@ public class PartySlot : MonoBehaviour
 
 	public bool ActiveSkill()
 	{
-		if(charData.stat.skill == 0)
+		if(charData.stat.skill == SkillType.None)
 		{
 			return false;
 		}

@@ -86,12 +86,12 @@ public class BattleSkillBelt : MonoBehaviour
 		for (int i = 0; i < quickSlot.Length; i++) { quickSlot[i].Init(null); }
 		for (int i = 0; i < num; i++)
 		{
-			ItemData id = ud.ItemAt(ItemCategory.Potion, i);
+			ItemData item = ud.ItemAt(ItemCategory.Potion, i);
 			for (int j = 0; j < quickSlot.Length; j++)
 			{
-				if (quickSlot[j].fitItemId == id.id)
+				if (quickSlot[j].fitItemId == item.id)
 				{
-					quickSlot[j].Init(id);
+					quickSlot[j].Init(item);
 					break;
 				}
 			}

@@ -273,8 +273,8 @@ public class BattleSkillSlot : MonoBehaviour
 				skillActiveObj.gameObject.SetActive(true);
 			}
 			
-			bool con = DataClass.Instance.gameData.partyTeam.GetPartySlot(charData).ActiveSkill();
-			if (!con)
+			bool activated = DataClass.Instance.gameData.partyTeam.GetPartySlot(charData).ActiveSkill();
+			if (!activated)
 			{
 				lastEnableTime = Time.time;
 			}

@@ -96,7 +96,7 @@ public class SkillDesc : DCAnimateClose
 			string effectString = data.skillOptionList[i].GetEffectString(charData.SkillLevel + next);
 			if (!string.IsNullOrEmpty(effectString))
 			{
-				Transform trans = Instantiate(skillOptionPrefab) as Transform;
+				Transform trans = Instantiate(skillOptionPrefab);
 				trans.SetParent(skillOptionParent[next]);
 				trans.localScale = Vector3.one;
 				Text t = trans.FindChild("Text").GetComponent<Text>();

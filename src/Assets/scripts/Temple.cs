@@ -255,7 +255,7 @@ public class TempleInvest : MonoBehaviour
         TownData td = DataClass.Instance.userData.townData;
 
         td.OnTempleLevelChange.OnAction += UpdateCost;
-        UpdateCost(td.MercLevel);
+        UpdateCost(td.TempleLevel);
     }
 
     void OnDisable()

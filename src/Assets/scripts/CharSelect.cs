@@ -37,7 +37,7 @@ public class CharSelect : MonoBehaviour
 
     private int startPage = 0;
     private CharOriginalData currentChar;
-    private ObscuredInt activedBonusStat;
+    private ObscuredInt remainBonusStat;
     private ObscuredInt[] investStat = new ObscuredInt[3];
 
     void OnEnable()
@@ -55,7 +55,7 @@ public class CharSelect : MonoBehaviour
         GameRecord gr = DataClass.Instance.userData.gameRecord;
         titleText.text = string.Format(Localization.Get("selectChar"), gr.rebornNum + gr.deathNum + 1);
         bonusSelectText.text = string.Format(Localization.Get("remainBonusStat"), 6);
-        activedBonusStat = 6;
+        remainBonusStat = 6;
         investStat[0] = 0;
         investStat[1] = 0;
         investStat[2] = 0;
@@ -225,14 +225,14 @@ public class CharSelect : MonoBehaviour
 
     public void ButtonActBonusAddSelect(int selectNum)
     {
-        if (activedBonusStat <= 0)
+        if (remainBonusStat <= 0)
         {
             return;
         }
 
-        activedBonusStat--;
+        remainBonusStat--;
         investStat[selectNum]++;
-        bonusSelectText.text = string.Format(Localization.Get("remainBonusStat"), activedBonusStat);
+        bonusSelectText.text = string.Format(Localization.Get("remainBonusStat"), remainBonusStat);
 
         UpdateStat();
         UpdataLock();
@@ -245,9 +245,9 @@ public class CharSelect : MonoBehaviour
             return;
         }
 
-        activedBonusStat++;
+        remainBonusStat++;
         investStat[selectNum]--;
-        bonusSelectText.text = string.Format(Localization.Get("remainBonusStat"), activedBonusStat);
+        bonusSelectText.text = string.Format(Localization.Get("remainBonusStat"), remainBonusStat);
 
         UpdateStat();
         UpdataLock();
@@ -261,7 +261,7 @@ public class CharSelect : MonoBehaviour
         {
             lockObject.SetActive(false);
 
-            if (ud.GetFlag("charSelectType") == 0 && activedBonusStat > 0)
+            if (ud.GetFlag("charSelectType") == 0 && remainBonusStat > 0)
             {
                 startBtn.interactable = false;
             }
