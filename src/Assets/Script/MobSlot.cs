@@ -186,7 +186,7 @@ public class MobSlot : MonoBehaviour
 		if (damage > 0) {
 			
 			Transform t;
-			if (damageType == 2) {
+			if (damageType == (int)AttackCritical.Critical) {
 				
 				if(!isAlreadyCriticalDamageInThisFrame || criticalDamageNumControl == null)
 				{
@@ -199,7 +199,7 @@ public class MobSlot : MonoBehaviour
 					criticalDamageNumControl.Add(damage);
 				}
 				
-			} else if (damageType == 1) {
+			} else if (damageType == (int)AttackCritical.Normal) {
 				
 				if(!isAlreadyDamageInThisFrame || damageNumControl == null)
 				{
@@ -224,7 +224,7 @@ public class MobSlot : MonoBehaviour
 					damageNumControl.Add(damage);
 			}
 			
-			if (damageType == 2 && !isAlreadyCriticalDamageInThisFrame) {
+			if (damageType == (int)AttackCritical.Critical && !isAlreadyCriticalDamageInThisFrame) {
 				DCUtility.soundPopAtOrigin ("critical", Random.Range(0.9f, 1.1f), false);
 			} else if (!isAlreadyDamageInThisFrame) {
 				
@@ -256,7 +256,7 @@ public class MobSlot : MonoBehaviour
 			}
 		}
 		
-		if (damageType == 2) {
+		if (damageType == (int)AttackCritical.Critical) {
 			isAlreadyCriticalDamageInThisFrame = true;
 		} else {
 			isAlreadyDamageInThisFrame = true;
@@ -324,8 +324,8 @@ public class MobSlot : MonoBehaviour
 		for (int ii=0; ii<userData.charData.Count; ii++) {
 			if(userData.charData[ii].CurrentHp < userData.charData[ii].finalStat.hp / 3) {
 				
-				int mobItemContainer = userData.ItemCount(ItemCategory.Potion);
-				if(0 < mobItemContainer) {
+				int potionCount = userData.ItemCount(ItemCategory.Potion);
+				if(0 < potionCount) {
 					ItemData itemData = userData.ItemAt(ItemCategory.Potion, 0);
 					itemData.Use();
 					
@@ -508,8 +508,7 @@ public class MobSlot : MonoBehaviour
 
 		SkillOriginalData sd = SkillOriginalData.dict [mobData.stat.skill];
 
-		Transform t;
-		t = PoolManager.Pools ["effect"].Spawn (SkillOriginalData.dict[mobData.stat.skill].skillPrepareFx, skillFxAnchor.position, Quaternion.identity, skillFxAnchor);
+		PoolManager.Pools ["effect"].Spawn (SkillOriginalData.dict[mobData.stat.skill].skillPrepareFx, skillFxAnchor.position, Quaternion.identity, skillFxAnchor);
 		DCAnimation.AddWaitAnim (gameObject, sd.skillPrepareTime, MagicActive, false, true);
 	}
 

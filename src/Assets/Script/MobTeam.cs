@@ -258,7 +258,7 @@ public class MobTeam : MonoBehaviour
 
         for (int i = 0; i < gameData.currentMobSwarm.Count; i++)
         {
-            if (gameData.currentMobSwarm[i].stat.skillPassive != 0)
+            if (gameData.currentMobSwarm[i].stat.skillPassive != SkillType.None)
             {
                 var skillData = SkillOriginalData.dict[gameData.currentMobSwarm[i].stat.skillPassive];
                 for (int k = 0; k < skillData.skillOptionList.Length; k++)
@@ -284,7 +284,7 @@ public class MobTeam : MonoBehaviour
 
         for (int i = 0; i < gameData.currentMobSwarm.Count; i++)
         {
-            if (gameData.currentMobSwarm[i].stat.skillPassive != 0)
+            if (gameData.currentMobSwarm[i].stat.skillPassive != SkillType.None)
             {
                 var skillData = SkillOriginalData.dict[gameData.currentMobSwarm[i].stat.skillPassive];
                 for (int k = 0; k < skillData.skillOptionList.Length; k++)

@@ -312,8 +312,8 @@ public class PartyInfo : MonoBehaviour {
 
         if (num == 0)
         {
-            Dialogue dialogue3 = GameObjectProvider.Instance.InstancePrefab("dlgNoTitle", null, "UIAnchor").GetComponent<Dialogue>();
-            dialogue3.Init(null, currentChar.GetOriginal().faceIconSprite, Localization.Get("returnToMerc"), Localization.Get("ok"), null, null);
+            Dialogue dialogue = GameObjectProvider.Instance.InstancePrefab("dlgNoTitle", null, "UIAnchor").GetComponent<Dialogue>();
+            dialogue.Init(null, currentChar.GetOriginal().faceIconSprite, Localization.Get("returnToMerc"), Localization.Get("ok"), null, null);
 
             userData.charData.Remove(currentChar);
             townData.mercWaitCharData.Insert(0, currentChar);
@@ -384,21 +384,21 @@ public class PartyInfo : MonoBehaviour {
     public void DropSelect(ItemSimpleSlot[] itemSlotDrop)
     {
         UserData userData = DataClass.Instance.userData;
-        ItemSimpleSlot itemTo = itemSlotDrop[1];
-        ItemSimpleSlot itemFrom = itemSlotDrop[0];
+        ItemSimpleSlot dragged = itemSlotDrop[1];
+        ItemSimpleSlot dropTarget = itemSlotDrop[0];
 
-        if (ItemData.IsNullOrEmpty(itemTo.itemData))
+        if (ItemData.IsNullOrEmpty(dragged.itemData))
             return;
 
-        if ((itemTo.slotType == ItemSlotType.AtkSlotInParty || itemTo.slotType == ItemSlotType.DefSlotInParty) && itemFrom.slotType == ItemSlotType.InventotyInParty)
+        if ((dragged.slotType == ItemSlotType.AtkSlotInParty || dragged.slotType == ItemSlotType.DefSlotInParty) && dropTarget.slotType == ItemSlotType.InventotyInParty)
         {
             DCUtility.soundPopAtOrigin("equip");
-            itemTo.itemData.Unequip(currentChar);
+            dragged.itemData.Unequip(currentChar);
         }
-        else if (itemTo.slotType == ItemSlotType.InventotyInParty && (itemFrom.slotType == ItemSlotType.AtkSlotInParty || itemFrom.slotType == ItemSlotType.DefSlotInParty))
+        else if (dragged.slotType == ItemSlotType.InventotyInParty && (dropTarget.slotType == ItemSlotType.AtkSlotInParty || dropTarget.slotType == ItemSlotType.DefSlotInParty))
         {
             DCUtility.soundPopAtOrigin("equip");
-            itemTo.itemData.EquipItem(currentChar);
+            dragged.itemData.EquipItem(currentChar);
         }
         else
         {

@@ -14,7 +14,7 @@ public class PlayerInfo : MonoBehaviour {
     void OnLocalize()
     {
         UpdateKillCount();
-        UpdateToweSimplIno();
+        UpdateTowerSimpleInfo();
         UpdateJobInfo();
         UpdateRebornDeath();
     }
@@ -25,7 +25,7 @@ public class PlayerInfo : MonoBehaviour {
             return;
 
         UpdateKillCount();
-        UpdateToweSimplIno();
+        UpdateTowerSimpleInfo();
         UpdateJobInfo();
         UpdateRebornDeath();
     }
@@ -47,7 +47,7 @@ public class PlayerInfo : MonoBehaviour {
             Localization.Get("killCount"), userData.gameRecord.GetAllTimeTotalKillNum());
     }
 
-    void UpdateToweSimplIno()
+    void UpdateTowerSimpleInfo()
     {
         UserData userData = DataClass.Instance.userData;
         for (int i = 0; i < towerSimpleInfo.Length; ++i)
@@ -62,12 +62,12 @@ public class PlayerInfo : MonoBehaviour {
         jobInfoText.text = string.Format(
             "<color=yellow>{0} : {1} </color>",
             Localization.Get("job"),
-            Localization.Get(string.IsNullOrEmpty(userData.currentJob) ? "noJob" : JobData.dict[userData.currentJob.ToString()].fullName)
+            Localization.Get(string.IsNullOrEmpty(userData.currentJob) ? "noJob" : JobData.dict[userData.currentJob].fullName)
         );
 
         jobSalaryText.text = string.Format("({0} : {1})",
                                            Localization.Get("salary"),
-                                           string.IsNullOrEmpty(userData.currentJob) ? "0" : JobData.dict[userData.currentJob.ToString()].salary.ToString(999));
+                                           string.IsNullOrEmpty(userData.currentJob) ? "0" : JobData.dict[userData.currentJob].salary.ToString(999));
     }
 
     void UpdateRebornDeath()

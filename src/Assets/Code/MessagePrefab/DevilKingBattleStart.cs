@@ -28,10 +28,10 @@ public class DevilKingBattleStart : MonoBehaviour
         playerImage.sprite = DataClass.Instance.userData.charData[0].GetOriginal().fullBodySprite;
         playerImage.SetNativeSize();
 
-        int convId = Random.Range(1, 4);
-        convText[0].text = Localization.Get(convID + convId + "-1");
-        convText[1].text = Localization.Get(convID + convId + "-2");
-        convText[2].text = Localization.Get(convID + convId + "-3");
+        int convNum = Random.Range(1, 4);
+        convText[0].text = Localization.Get(convID + convNum + "-1");
+        convText[1].text = Localization.Get(convID + convNum + "-2");
+        convText[2].text = Localization.Get(convID + convNum + "-3");
 
         UpdateTitleText();
     }

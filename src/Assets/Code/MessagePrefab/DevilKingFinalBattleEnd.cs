@@ -22,7 +22,7 @@ public class DevilKingFinalBattleEnd : MonoBehaviour
     void UpdatePage()
     {
         GameData gd = DataClass.Instance.gameData;
-        bossImage.sprite = MobOriginalData.dict[(string)gd.lastBattleMobId].mobSprite;
+        bossImage.sprite = MobOriginalData.dict[gd.lastBattleMobId].mobSprite;
         playerImage.sprite = DataClass.Instance.userData.charData[0].GetOriginal().fullBodySprite;
         playerImage.SetNativeSize();
 

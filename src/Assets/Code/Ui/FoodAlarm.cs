@@ -48,7 +48,7 @@ public class FoodAlarm : MonoBehaviour
                 {
                     ToasterMessage.Instance.SetSimpleMessage(Localization.Get("tooHungry"), "alarm");
                 }
-                if (string.IsNullOrEmpty((string)userData.playerPos) || userData.playerPos == "town")
+                if (string.IsNullOrEmpty(userData.playerPos) || userData.playerPos == "town")
                 {
                     if (userData.GetFlag("tipHungry2") <= 0)
                     {

@@ -41,7 +41,7 @@ public class ToasterMessage : MonoBehaviour
     #region Animation
     public void SetSimpleMessage(string msg, string soundName = "")
     {
-        MsgSimpleText o = ((GameObject)Instantiate(simpleMsgObj, storeAnchor.position, Quaternion.identity)).GetComponent<MsgSimpleText>();
+        MsgSimpleText o = Instantiate(simpleMsgObj, storeAnchor.position, Quaternion.identity).GetComponent<MsgSimpleText>();
         o.Init(msg, soundName);
         SetObject(o.transform);
     }

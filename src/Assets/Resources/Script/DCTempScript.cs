@@ -376,7 +376,6 @@ public class DCSpriteSeqAnim : MonoBehaviour
 
 	void Update()
 	{
-		float timeVar = Time.time - startTime;
 		float evaluate = this.animCurve.Evaluate (Time.time - startTime);
 		this.sprite.sprite = this.spriteSeq [Mathf.Clamp(Mathf.FloorToInt (evaluate * this.spriteSeq.Length), 0, this.spriteSeq.Length - 1)];
 	}

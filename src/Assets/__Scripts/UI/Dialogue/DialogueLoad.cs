@@ -63,8 +63,7 @@ public class DialogueLoad : DCAnimateClose {
 		WWW www = new WWW (url);
 		yield return www;
 		
-		Sprite spr = new Sprite();
-		spr = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 48.0f);
+		Sprite spr = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 48.0f);
 		screenshot.sprite = spr;
 		screenLoadTab.TabSelect(1);
 	}
