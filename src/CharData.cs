@@ -151,7 +151,7 @@ public class CharData
                 exp = 0;
                 if ((int)level < 1000)
                     Level++;
-                if ((int)Level >= 1000)
+                if (Level >= 1000)
                     Level = 1000;
             }
             OnExpChange.doAction((int)exp);
@@ -340,7 +340,7 @@ public class CharData
             remainPoint -= allocatePoint;  
 
             stat.con += remainPoint;  
-            stat.hp = (int)(stat.hp + adjustVal * 10 );
+            stat.hp = stat.hp + adjustVal * 10;
             break;
         case ItemType.Bow:
         case ItemType.GunCannon:
@@ -353,7 +353,7 @@ public class CharData
             remainPoint -= allocatePoint;            
 
             stat.def += remainPoint;   
-            stat.hp = (int)(stat.hp + adjustVal * 10);
+            stat.hp = stat.hp + adjustVal * 10;
             break;
         case ItemType.armor:
             //ignore remainPoint of Item grade
@@ -367,7 +367,7 @@ public class CharData
             remainPoint -= allocatePoint;        
 
             stat.con += remainPoint;
-            stat.hp = (int)(stat.hp + adjustVal * 20);
+            stat.hp = stat.hp + adjustVal * 20;
             break;
         default:
             allocatePoint = UnityEngine.Random.Range(0, remainPoint);            
@@ -379,7 +379,7 @@ public class CharData
             remainPoint -= allocatePoint;          
 
             stat.con += remainPoint;            
-            stat.hp = (int)(stat.hp + (int)level * 10);
+            stat.hp = stat.hp + (int)level * 10;
             break;
         }
     }
@@ -449,27 +449,27 @@ public class CharData
         if (ItemData.IsNullOrEmpty (atkItem))
             finalStat.atk = (ObscuredInt)((int)stat.atk + (int)GetItemOptionVal (ItemOptionType.Atk));
         else
-            finalStat.atk = (ObscuredInt)((int)stat.atk + (int)atkItem.val + (int)GetItemOptionVal (ItemOptionType.Atk));
+            finalStat.atk = (ObscuredInt)((int)stat.atk + atkItem.val + (int)GetItemOptionVal (ItemOptionType.Atk));
         if (ItemData.IsNullOrEmpty (defItem))
             finalStat.def = (ObscuredInt)((int)stat.def + (int)GetItemOptionVal (ItemOptionType.Def));
         else
-            finalStat.def = (ObscuredInt)((int)stat.def + (int)defItem.val + (int)GetItemOptionVal (ItemOptionType.Def));
+            finalStat.def = (ObscuredInt)((int)stat.def + defItem.val + (int)GetItemOptionVal (ItemOptionType.Def));
         finalStat.con = (ObscuredInt)((int)stat.con + (int)GetItemOptionVal (ItemOptionType.Con));     
         finalStat.loyalty = GetOriginal().stat.loyalty;
 
-        if (!ItemData.IsNullOrEmpty(defItem) && defItem.itemType == (ItemType)stat.spc) {
+        if (!ItemData.IsNullOrEmpty(defItem) && defItem.itemType == stat.spc) {
             float bonusRatio = GetSkillPassiveMagnitude(SKillEffect.Specialist) / 100f;
             finalStat.def += 
                 (ObscuredInt)Mathf.CeilToInt (
-                    (int)defItem.val * (appData.GetSpcBonus (SpcLevel) - 1f
+                    defItem.val * (appData.GetSpcBonus (SpcLevel) - 1f
                         + ((appData.GetSpcBonus (SpcLevel) - 1f) * bonusRatio)
                     ));
         }
-        if (!ItemData.IsNullOrEmpty(atkItem) && atkItem.itemType == (ItemType)stat.spc) {
+        if (!ItemData.IsNullOrEmpty(atkItem) && atkItem.itemType == stat.spc) {
             float bonusRatio = GetSkillPassiveMagnitude(SKillEffect.Specialist) / 100f;
             finalStat.atk += 
                 (ObscuredInt)Mathf.CeilToInt (
-                    (int)atkItem.val * (appData.GetSpcBonus (SpcLevel) - 1f 
+                    atkItem.val * (appData.GetSpcBonus (SpcLevel) - 1f 
                         + ((appData.GetSpcBonus (SpcLevel) - 1f) * bonusRatio)
                     ));
         }
@@ -477,9 +477,9 @@ public class CharData
         //job
         if (userData.charData != null && userData.charData.Count > 0 && userData.charData[0] == this
             && !string.IsNullOrEmpty (userData.currentJob)) {           
-            finalStat.atk += JobData.dict [(string)userData.currentJob].statBonus;
-            finalStat.def += JobData.dict [(string)userData.currentJob].statBonus;
-            finalStat.con += JobData.dict [(string)userData.currentJob].statBonus;
+            finalStat.atk += JobData.dict [userData.currentJob].statBonus;
+            finalStat.def += JobData.dict [userData.currentJob].statBonus;
+            finalStat.con += JobData.dict [userData.currentJob].statBonus;
         }
 
         if (userData.charData != null && userData.charData.Count > 0 && userData.charData[0] != this && versionNumber > 0)
@@ -543,17 +543,17 @@ public class CharData
     public DCCost GetQuickResurrectCost()
     {
         UserData userData = DataClass.Instance.userData;
-        return new DCCost(DCCostType.dia, (int)Mathf.CeilToInt((Level + 1) / 10f) * (this == userData.charData[0] ? 2 : 1));
+        return new DCCost(DCCostType.dia, Mathf.CeilToInt((Level + 1) / 10f) * (this == userData.charData[0] ? 2 : 1));
     }
 
     public int GetBurdenLimit()
     {
-        return (int)Mathf.CeilToInt (Mathf.Lerp (8f, 20f, (int)finalStat.hp / 1000f));
+        return Mathf.CeilToInt (Mathf.Lerp (8f, 20f, (int)finalStat.hp / 1000f));
     }
 
     public int GetBurdenHighLimit()
     {
-        return (int)Mathf.CeilToInt (Mathf.Lerp (18f, 30f, (int)finalStat.hp / 1000f));
+        return Mathf.CeilToInt (Mathf.Lerp (18f, 30f, (int)finalStat.hp / 1000f));
     }
 
     // active skill

@@ -16,14 +16,14 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void Reset()
 		{
-			time = (FsmFloat)1f;
+			time = 1f;
 			realTime = false;
 			exceptObj = new string[1];
 		}
 
 		public override void OnEnter()
 		{
-			if((double)time.Value <= 0.0)
+			if(time.Value <= 0f)
 			{
 				quit();
 				Finish();
@@ -39,7 +39,7 @@ namespace HutongGames.PlayMaker.Actions
 				timer = FsmTime.RealtimeSinceStartup - startTime;
 			else
 				timer += Time.deltaTime;
-			if((double)timer < (double)time.Value)
+			if(timer < time.Value)
 				return;
 			Finish();
 			quit();

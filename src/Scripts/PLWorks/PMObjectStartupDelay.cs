@@ -18,7 +18,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void Reset()
 		{
-			time = (FsmFloat)1f;
+			time = 1f;
 			realTime = false;
 			keys = new FsmString[1];
 			arg = new FsmString[1];
@@ -26,7 +26,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
-			if((double)time.Value <= 0.0)
+			if(time.Value <= 0f)
 			{
 				startup();
 				Finish();
@@ -42,7 +42,7 @@ namespace HutongGames.PlayMaker.Actions
 				timer = FsmTime.RealtimeSinceStartup - startTime;
 			else
 				timer += Time.deltaTime;
-			if((double)timer < (double)time.Value)
+			if(timer < time.Value)
 				return;
 			Finish();
 			startup();

@@ -313,13 +313,13 @@ public class GameControl : MonoBehaviour {
 
         if (floorNum > playerTower.currentFloorNum) {
             playerTower.BuildNewFloor(floorNum);
-            playerTower.playerPos = 18;
+            playerTower.playerPos = TowerData.downStairPos;
             game.playerTargetedTileNum = playerTower.playerPos;
             playerTower.towerRecord.ResetFloorData();
         }
         else if (floorNum < playerTower.currentFloorNum) {
             playerTower.BuildNewFloor(floorNum);
-            playerTower.playerPos = 26;
+            playerTower.playerPos = TowerData.upStairPos;
             game.playerTargetedTileNum = playerTower.playerPos;
             playerTower.towerRecord.ResetFloorData();
         }
@@ -456,10 +456,10 @@ public class GameControl : MonoBehaviour {
         TowerData playerTower = DataClass.Instance.userData.GetTowerDataPlayerPos();
         GameData game = DataClass.Instance.gameData;
 
-        if (game.playerTargetedTileNum == 25 && (playerTower.currentFloorNum + 1) % 5 == 0 && playerTower.tileData[game.playerTargetedTileNum].tileType == FloorTileType.Boss && playerTower.currentFloorNum > playerTower.bossDefeatFloor) {
+        if (game.playerTargetedTileNum == TowerData.bossPos && (playerTower.currentFloorNum + 1) % 5 == 0 && playerTower.tileData[game.playerTargetedTileNum].tileType == FloorTileType.Boss && playerTower.currentFloorNum > playerTower.bossDefeatFloor) {
             playerTower.bossDefeatFloor = playerTower.currentFloorNum;
         }
-        if (game.playerTargetedTileNum == 25 && (playerTower.currentFloorNum + 1) % 100 == 0 && playerTower.tileData[game.playerTargetedTileNum].tileType == FloorTileType.DevilKing && playerTower.currentFloorNum > playerTower.bossDefeatFloor) {
+        if (game.playerTargetedTileNum == TowerData.bossPos && (playerTower.currentFloorNum + 1) % 100 == 0 && playerTower.tileData[game.playerTargetedTileNum].tileType == FloorTileType.DevilKing && playerTower.currentFloorNum > playerTower.bossDefeatFloor) {
             playerTower.bossDefeatFloor = playerTower.currentFloorNum;
         }
         
@@ -688,7 +688,7 @@ public class GameControl : MonoBehaviour {
 
         for (int i = 0; i < user.towerData.Count; i++) {
             user.towerData[i].currentFloorNum = 0;
-            user.towerData[i].playerPos = 18;
+            user.towerData[i].playerPos = TowerData.downStairPos;
             user.towerData[i].tileData.Clear();
 
             user.towerData[i].towerRecord.ResetTowerData();
@@ -702,7 +702,7 @@ public class GameControl : MonoBehaviour {
             user.GoldNum = (int)DataClass.Instance.appData.miniumStartGold;
         }
         if (user.FoodNum <= 0) {
-            user.FoodNum = Mathf.FloorToInt(333.33334f);
+            user.FoodNum = 333;
         }
 
         DataClass.Instance.SaveUserData();

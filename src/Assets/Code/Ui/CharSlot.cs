@@ -53,7 +53,7 @@ public class CharSlot : MonoBehaviour
 	void UpdateExp(int exp)
 	{
 		AppData appData = DataClass.Instance.appData;
-		expGauge.transform.localScale = new Vector3(Mathf.Min(1, exp/(float)appData.reqExpAtLevel.Evaluate(charData.Level)), 1, 1);
+		expGauge.transform.localScale = new Vector3(Mathf.Min(1, exp/appData.reqExpAtLevel.Evaluate(charData.Level)), 1, 1);
 	}
 	
 	void UpdateLv(int lv)

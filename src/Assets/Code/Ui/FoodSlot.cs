@@ -45,10 +45,10 @@ public class FoodSlot : MonoBehaviour {
     public void ButtonAct_FoodAd()
     {
         Dialogue dlg = GameObjectProvider.Instance.InstancePrefab("dlg", null, "UIAnchor").GetComponent<Dialogue>();
-        dlg.Init(Localization.Get("getFood"), null, Localization.Get("getFoodAD"), Localization.Get("yes"), Localization.Get("no"), ButtonAct_FoodAD);
+        dlg.Init(Localization.Get("getFood"), null, Localization.Get("getFoodAD"), Localization.Get("yes"), Localization.Get("no"), ActionFoodAd);
     }
 
-    void ButtonAct_FoodAD(int num)
+    void ActionFoodAd(int num)
     {
         if (num == 0 && UnityAdsHelper.isReady("reward"))
         {
